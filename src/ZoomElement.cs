@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class ZoomElement : MonoBehaviour 
+{
+    public float _destValue;
+    private float _currentValue;
+
+    void Start()
+    {
+        // Starting equal keeps the element idle until SetCurrentValue sets a larger value.
+        _currentValue = _destValue;
+    }
+
+    void Update()
+    {
+        if (_currentValue != _destValue)
+        {
+            // Shrinks 0.9 scale units per second. Example: from 1.9 to 1 takes about one second.
+            // It only ever shrinks.
+            _currentValue -= Time.deltaTime * 0.9f;
+            transform.localScale = new Vector3(_currentValue, _currentValue, _currentValue);
+
+            // The scale set this frame may be slightly below _destValue; it is clamped here, but
+            // the scale itself is not updated again.
+            if (_currentValue < _destValue)
+            {
+                _currentValue = _destValue;
+            }
+        }
+    }
+
+    public void SetCurrentValue(float input)
+    {
+        _currentValue = input;
+    }
+}
