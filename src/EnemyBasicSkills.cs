@@ -471,8 +471,8 @@ public abstract class EnemyBasicSkills : MonoBehaviour {
     }
 
     /// <summary>
-    /// The crit overload applies damage here and the other overload applies it again, so a crit hit
-    /// removes 2 * damage. Blood spawned here suppresses the second spawn through
+    /// The crit overload adds the pop-up and aimed blood, then the other overload applies the damage
+    /// once. Blood spawned here suppresses the second spawn through
     /// allowBloodParticles.
     /// </summary>
     public void TakeDamage(float damage, bool crit, PlayerHandler player) {
@@ -481,7 +481,6 @@ public abstract class EnemyBasicSkills : MonoBehaviour {
             canvas.GetComponent<PopUpMessage>().SetMessage("CRIT", Color.red);
             GameManager.effectsAudioSource.PlayOneShot(GameManager.effectSounds[20], 0.7f);
         }
-        _hitPoints -= damage;
         if (allowBloodParticles) {
             Quaternion rotation = new Quaternion();
             rotation.SetLookRotation(transform.position - player.transform.position);
@@ -531,7 +530,7 @@ public abstract class EnemyBasicSkills : MonoBehaviour {
             // Fade out animation before destroy
             Invoke("StartFadeOutAnimation", _startFadeOutTime);
             StartCoroutine(FadeDarker());
-            player.GainXp(experienceReward, PlayerHandler.EXP_TYPE.NORMAL); // has to be here!
+            player.GainXp(experienceReward, 1); // has to be here!
             player.GetComponent<InventoryManager>().OnKill();
             if (_diffHaloTR) {
                 _diffHaloTR.GetComponent<SpriteRenderer>().enabled = false;
@@ -655,7 +654,7 @@ public abstract class EnemyBasicSkills : MonoBehaviour {
             if (corner == 2 && i != 4) { continue; }
             if (corner == 3 && i != 8) { continue; }
             if (corner == 4 && i != 12) { continue; }
-            if (hit[i] != null && hit[i].blockType != BlockHandler.BlockType.unbreakable && hit[i].blockType != BlockHandler.BlockType.empty
+            if (hit[i] != null && hit[i].blockType != BlockHandler.BlockType.indestructible && hit[i].blockType != BlockHandler.BlockType.empty
                 && hit[i].energySetInThisFrame == false && !shooting && _dig == true) {
                 hit[i].tr.GetComponent<BlockHandler>().DecreaseBlockEnergy(Time.deltaTime * _diggingPower);
                 hit[i].energySetInThisFrame = true;
@@ -879,7 +878,7 @@ public abstract class EnemyBasicSkills : MonoBehaviour {
         }
         int diggingBlocks = 0;
         for (int i = 0; i < rayCount; i++) {
-            if (hit[i] != null && hit[i].blockType != BlockHandler.BlockType.unbreakable && hit[i].blockType != BlockHandler.BlockType.empty
+            if (hit[i] != null && hit[i].blockType != BlockHandler.BlockType.indestructible && hit[i].blockType != BlockHandler.BlockType.empty
                 && hit[i].energySetInThisFrame == false) {
                 hit[i].energySetInThisFrame = true;
                 diggingBlocks++;

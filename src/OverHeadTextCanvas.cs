@@ -38,9 +38,9 @@ public class OverHeadTextCanvas : MonoBehaviour
     {
         text.text = newText;
 
-        // Each player owns four consecutive axes: player 1 maps to Power1P, player 2 to Power1P +
+        // Each player owns four consecutive axes: player 1 maps to Player1Use, player 2 to Player1Use +
         // 4. PlayerNumber is 1-based.
-        RebindableAxis.AxisName axis = (RebindableAxis.AxisName)((playerNumber-1) * 4 + (int)RebindableAxis.AxisName.Power1P);
+        RebindableAxis.AxisName axis = (RebindableAxis.AxisName)((playerNumber-1) * 4 + (int)RebindableAxis.AxisName.Player1Use);
 
         // " use " is replaced by the bound key in quotes, so "Press use to dig" becomes "Press
         // '<key>' to dig".

@@ -371,7 +371,7 @@ public class PlayerHandler : MonoBehaviour
 
 	void ReadPauseKey()
 	{
-		if (Input.GetKeyUp(KeyCode.P))
+		if (RebindableInput.GetKeyUp(pauseKey))
 		{
 			if (tempActiveMenuButton)
 			{
@@ -694,7 +694,7 @@ public class PlayerHandler : MonoBehaviour
 		int numOfBlocksFound = 0, numOfBlocksFound_pit = 0;
 		for (int i = 0; i < numOfBlocks; i++)
 		{
-			if (blockToDig[i] != null && blockToDig[i].blockType != BlockHandler.BlockType.border && blockToDig[i].blockType != BlockHandler.BlockType.empty && !blockToDig[i].energySetInThisFrame)
+			if (blockToDig[i] != null && blockToDig[i].blockType != BlockHandler.BlockType.indestructible && blockToDig[i].blockType != BlockHandler.BlockType.empty && !blockToDig[i].energySetInThisFrame)
 			{
 				blockToDig[i].energySetInThisFrame = true;
 				//for animations
@@ -1101,6 +1101,9 @@ public class PlayerHandler : MonoBehaviour
 			case InventoryManager.playerStats.criticalDamageMultp:
 				returnValue = _criticalDamageMultp;
 				break;
+			case InventoryManager.playerStats.healthRegeneration:
+				returnValue = _healthRegeneration;
+				break;
 			default:
 				break;
 		}
@@ -1134,6 +1137,9 @@ public class PlayerHandler : MonoBehaviour
 				break;
 			case InventoryManager.playerStats.criticalDamageMultp:
 				_criticalDamageMultp = value;
+				break;
+			case InventoryManager.playerStats.healthRegeneration:
+				_healthRegeneration = value;
 				break;
 			default:
 				break;
@@ -1184,8 +1190,8 @@ public class PlayerHandler : MonoBehaviour
 		{
 			output += "Controls:\nUp: " + RebindableInput.GetPositiveKeyNameFromAxis(verticalKey);
 			output += "\nDown: " + RebindableInput.GetNegativeKeyNameFromAxis(verticalKey);
-			output += "\nLeft: " + RebindableInput.GetPositiveKeyNameFromAxis(horizontalKey);
-			output += "\nRight: " + RebindableInput.GetNegativeKeyNameFromAxis(horizontalKey);
+			output += "\nLeft: " + RebindableInput.GetNegativeKeyNameFromAxis(horizontalKey);
+			output += "\nRight: " + RebindableInput.GetPositiveKeyNameFromAxis(horizontalKey);
 			output += "\nUse: " + RebindableInput.GetPositiveKeyNameFromAxis(useKey);
 			string tempText = RebindableInput.GetPositiveKeyNameFromAxis(fire1Key);
 			if (tempText.StartsWith("Mouse"))
@@ -1211,7 +1217,7 @@ public class PlayerHandler : MonoBehaviour
 				tempText = ReplaceMouseButtonNumber(tempText);
 			}
 			output += "\nDrop bomb: " + tempText;
-			output += "\nPause: P";
+			output += "\nPause: " + RebindableInput.GetPositiveKeyNameFromAxis(pauseKey);
 
 
 			if (_hideControlsButtonText)

@@ -33,7 +33,7 @@ public class RebindableAxis
     {
     }
 
-    public RebindableAxis(AxisName name, KeyCode positive, string posName, KeyCode negative, bool invert = false)
+    public RebindableAxis(AxisName name, KeyCode positive, string posName, KeyCode negative = KeyCode.None, bool invert = false)
     {
         axisName = name;
         axisPos = positive;

@@ -30,9 +30,9 @@ public class ShootingMonster : EnemyBasicSkills
         if (_bomb)
         {
             float distance = Vector3.Distance(_bomb.position, transform.position);
-            // Fleeing starts only from doesntEscape, so a monster already waiting doesn't flee
+            // Fleeing starts only from outOfRange, so a monster already waiting doesn't flee
             // again.
-            if (distance < _bombRange && enemyEscapeState == EnemyEscapeState.doesntEscape)
+            if (distance < _bombRange && enemyEscapeState == EnemyEscapeState.outOfRange)
             {
                 enemyEscapeState = EnemyEscapeState.inRange;
             }

@@ -2,6 +2,8 @@ using UnityEngine;
 using InventoryAssets;
 using System;
 
+namespace InventoryAssets { }
+
 public abstract class SkillSlotItem : MonoBehaviour {
 	protected int skillSlot;
 	protected float cooldownTimer = 0f;

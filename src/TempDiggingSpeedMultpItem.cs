@@ -48,9 +48,10 @@ public class TempDiggingSpeedMultpItem : InventoryItem
     private IEnumerator BoostRoutine()
     {
         boostActive = true;
-        // The amount added is the one removed afterwards, so a pickup during the boost can make
-        // them differ.
-        player.GetComponent<InventoryManager>().IncreaseMultpStats(InventoryManager.playerStats.diggingPower, currentBoostAmount);
+        // The amount added is kept and removed afterwards, so a pickup during the boost cannot
+        // leave digging power changed.
+        float addedBoostAmount = currentBoostAmount;
+        player.GetComponent<InventoryManager>().IncreaseMultpStats(InventoryManager.playerStats.diggingPower, addedBoostAmount);
         boostTimeRemaining = currentBoostDuration;
         while (boostTimeRemaining > 0)
         {
@@ -58,6 +59,6 @@ public class TempDiggingSpeedMultpItem : InventoryItem
             boostTimeRemaining -= Time.deltaTime;
         }
         boostActive = false;
-        player.GetComponent<InventoryManager>().IncreaseMultpStats(InventoryManager.playerStats.diggingPower, -currentBoostAmount);
+        player.GetComponent<InventoryManager>().IncreaseMultpStats(InventoryManager.playerStats.diggingPower, -addedBoostAmount);
     }
 }

@@ -333,9 +333,8 @@ public class UI_Scripts : MonoBehaviour
         skill3Text.text = RebindableInput.GetPositiveKeyNameFromAxis(fire3Key);
         skill4Text.text = RebindableInput.GetPositiveKeyNameFromAxis(fire4Key);
 
-        // Pause has no text refresh here, so pauseText keeps whatever it showed before a player
-        // switch.
         useText.text = RebindableInput.GetPositiveKeyNameFromAxis(useKey);
+        pauseText.text = RebindableInput.GetPositiveKeyNameFromAxis(pauseKey);
 
         UpdateInverted();
     }

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine is one world per process, as Unity is: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts the program as the host does, from an emptied world and empty saved options,
+// and drives it with the host's typed commands.
+public abstract class HostTest : IDisposable
+{
+    protected StringWriter output = new StringWriter();
+    protected static readonly string PrefsPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + ".prefs");
+
+    protected HostTest()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", PrefsPath);
+        File.Delete(PrefsPath);
+        Engine.Reset();
+        Boot();
+    }
+
+    // Starts the program again on the same saved options (as a restart of the host would).
+    protected void Restart()
+    {
+        Engine.Reset();
+        typeof(RebindableInput).TypeInitializer.Invoke(null, null);
+        Boot();
+    }
+
+    void Boot()
+    {
+        GameManager.timesTeleported = 0;
+        UnityEngine.Random.InitState(7);
+        GameHost.Boot(output);
+    }
+
+    protected void Run(params string[] lines)
+    {
+        foreach (string line in lines)
+            GameHost.Execute(line);
+    }
+
+    // The output written since the last call.
+    protected string Take()
+    {
+        string text = output.ToString();
+        output.GetStringBuilder().Clear();
+        return text;
+    }
+
+    protected static T Find<T>(string name) where T : Component
+    {
+        GameObject go = GameObject.Find(name);
+        return go ? go.GetComponent<T>() : null;
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        File.Delete(PrefsPath);
+    }
+}
