@@ -11,9 +11,6 @@ using UnityEngine.UI;
 
 public static class GameHost
 {
-    // The tags the scenes and prefabs use; with "Untagged" they cover every object (see Roots).
-    static readonly string[] Tags = { "Untagged", "Player", "MainCamera", "Enemy", "EnemyMove", "Rock", "Sand", "Chest", "Shop" };
-
     // Registers the blank sounds and the display modes, builds the prefabs and loads scene 0.
     public static void Boot(TextWriter output)
     {
@@ -176,19 +173,10 @@ public static class GameHost
         return go ? go.GetComponent<InputField>() : null;
     }
 
-    // The active root objects (scene and persistent), found through the tags every object carries.
+    // The active root objects (scene and persistent).
     static List<GameObject> Roots()
     {
-        List<GameObject> roots = new List<GameObject>();
-        foreach (string tag in Tags)
-        {
-            foreach (GameObject go in GameObject.FindGameObjectsWithTag(tag))
-            {
-                if (go.transform.parent == null)
-                    roots.Add(go);
-            }
-        }
-        return roots;
+        return Engine.Roots().FindAll(go => go.activeInHierarchy);
     }
 
     // send <object> <method> [arg]: the object's name may hold spaces; the argument is converted to the

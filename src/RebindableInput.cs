@@ -21,6 +21,11 @@ public static class RebindableInput
 
     static RebindableInput()
     {
+        LoadKeysAndAxes();
+    }
+
+    private static void LoadKeysAndAxes()
+    {
         rebindableAxes = new RebindableAxis[Enum.GetValues(typeof(AxisName)).Length];
         rebindableAxes[(int)AxisName.Player1Vertical] = new RebindableAxis(AxisName.Player1Vertical, KeyCode.W, "", KeyCode.S);
         rebindableAxes[(int)AxisName.Player1Horizontal] = new RebindableAxis(AxisName.Player1Horizontal, KeyCode.D, "", KeyCode.A);

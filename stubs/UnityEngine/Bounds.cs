@@ -11,8 +11,5 @@ namespace UnityEngine
             this.center = center;
             this.size = size;
         }
-
-        public Vector3 min { get { return center - size * 0.5f; } }
-        public Vector3 max { get { return center + size * 0.5f; } }
     }
 }

@@ -13,17 +13,6 @@ namespace UnityEngine
             Physics.Register(this);
         }
 
-        // The world box that every physics test uses.
-        public Bounds bounds
-        {
-            get
-            {
-                Vector3 min, max;
-                Physics.WorldBox(this, out min, out max);
-                return new Bounds((min + max) * 0.5f, max - min);
-            }
-        }
-
         // The box in the object's own space: centre and size before scale and rotation.
         internal virtual void LocalBox(out Vector3 center, out Vector3 size)
         {

@@ -67,13 +67,6 @@ namespace UnityEngine
             calls.Add(new Call { target = target, method = method, at = Time.now + delay });
         }
 
-        internal static void CancelInvoke(MonoBehaviour target)
-        {
-            foreach (Call c in calls)
-                if (ReferenceEquals(c.target, target))
-                    c.done = true;
-        }
-
         // After Update: coroutines due this frame, then due Invokes. Ones started now wait for the next frame.
         internal static void Step()
         {

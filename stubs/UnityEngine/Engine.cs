@@ -114,6 +114,16 @@ namespace UnityEngine
             return g;
         }
 
+        // The live root objects (scene and persistent, active or not; no prefabs), in creation order.
+        public static List<GameObject> Roots()
+        {
+            List<GameObject> roots = new List<GameObject>();
+            foreach (GameObject g in all)
+                if (g._transform._parent is null && !g.destroyed && !g.dying && !g.prefab)
+                    roots.Add(g);
+            return roots;
+        }
+
         // The objects (live or destroyed since the last frame end) that have this name, in creation order.
         internal static List<GameObject> Named(string name)
         {

@@ -13,11 +13,6 @@ namespace UnityEngine
             Coroutines.Invoke(this, methodName, time);
         }
 
-        public void CancelInvoke()
-        {
-            Coroutines.CancelInvoke(this);
-        }
-
         public void StartCoroutine(IEnumerator routine)
         {
             Coroutines.Start(this, routine);

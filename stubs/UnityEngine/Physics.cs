@@ -33,7 +33,7 @@ namespace UnityEngine
         public Transform transform { get { return hitTransform; } }
     }
 
-    // Every collider is a box in world space (Collider.bounds). Enabled colliders on active objects sit in a
+    // Every collider is a box in world space (WorldBox). Enabled colliders on active objects sit in a
     // grid of 1-unit cells in x and y; the grid is brought up to date once a frame in StepTriggers (new
     // colliders also when a query runs; colliders that stay still less often), and every test uses the
     // current box and state of each collider the grid gives.

@@ -28,12 +28,6 @@ namespace UnityEngine
             set { _material = value; }
         }
 
-        public Material sharedMaterial
-        {
-            get { return material; }
-            set { _material = value; }
-        }
-
         // World box: centred on the object, the drawn size times the object's scale.
         public Bounds bounds
         {
@@ -111,11 +105,6 @@ namespace UnityEngine
             this.name = name;
             this.size = size;
         }
-
-        public Bounds bounds
-        {
-            get { return new Bounds(Vector3.zero, new Vector3(size.x, size.y, 0f)); }
-        }
     }
 
     public enum TextureWrapMode
@@ -160,21 +149,6 @@ namespace UnityEngine
             return (Color[])_pixels.Clone();
         }
 
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && x < _width && y >= 0 && y < _height)
-            {
-                _pixels[y * _width + x] = color;
-            }
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            x = Math.Clamp(x, 0, _width - 1);
-            y = Math.Clamp(y, 0, _height - 1);
-            return _pixels[y * _width + x];
-        }
-
         public void Apply()
         {
         }
@@ -206,8 +180,12 @@ namespace UnityEngine
 
     public static class Cursor
     {
+        // Host: the texture last set (null for the system cursor); kept, never drawn.
+        public static Texture2D texture { get; private set; }
+
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
+            Cursor.texture = texture;
         }
     }
 

@@ -31,9 +31,7 @@ namespace UnityEngine.UI
 
     public struct Navigation
     {
-        public Selectable selectOnUp { get; set; }
         public Selectable selectOnDown { get; set; }
-        public Selectable selectOnLeft { get; set; }
         public Selectable selectOnRight { get; set; }
     }
 

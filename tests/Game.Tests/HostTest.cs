@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,20 +18,15 @@ public abstract class HostTest : IDisposable
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", PrefsPath);
         File.Delete(PrefsPath);
-        Engine.Reset();
-        Boot();
+        Restart();
     }
 
     // Starts the program again on the same saved options (as a restart of the host would).
     protected void Restart()
     {
         Engine.Reset();
-        typeof(RebindableInput).TypeInitializer.Invoke(null, null);
-        Boot();
-    }
-
-    void Boot()
-    {
+        // The bindings load once per program, before first use.
+        typeof(RebindableInput).GetMethod("LoadKeysAndAxes", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
         GameManager.timesTeleported = 0;
         UnityEngine.Random.InitState(7);
         GameHost.Boot(output);
