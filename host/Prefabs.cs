@@ -195,7 +195,7 @@ public static class Prefabs
         for (int i = 0; i < 3; i++)
         {
             GameObject stand = Sprited(Build.Obj("Stand" + i, shop.transform), "Stand");
-            stand.transform.localPosition = new Vector3(i - 1f, -1f, 0f);
+            stand.transform.localPosition = new Vector3((i - 1f) * 1.5f, -1f, 0f);
             stand.tag = "Shop";
             stand.layer = IgnoreRaycastLayer;
             Build.Add<BoxCollider>(stand, ("size", new Vector3(0.5f, 0.5f, 0.5f)), ("isTrigger", true));

@@ -46,6 +46,19 @@ public abstract class HostTest : IDisposable
         return text;
     }
 
+    // What `show` prints for the Text at that path; null when it is not shown.
+    protected string Shown(string path)
+    {
+        Take();
+        Run("show");
+        foreach (string line in Take().Split('\n'))
+        {
+            if (line.StartsWith(path + ": "))
+                return line.Substring(path.Length + 2).TrimEnd('\r');
+        }
+        return null;
+    }
+
     protected static T Find<T>(string name) where T : Component
     {
         GameObject go = GameObject.Find(name);

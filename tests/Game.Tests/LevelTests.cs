@@ -36,12 +36,6 @@ public class LevelTests : HostTest
         return GameObject.Find("LevelContainer(Clone)").transform.GetChild(child);
     }
 
-    static string Shown(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go ? go.GetComponent<Text>().text : null;
-    }
-
     // Stands the player on the teleporter (its trigger is met in the next frame).
     void StepOnTeleporter()
     {
@@ -329,7 +323,7 @@ public class LevelTests : HostTest
     public void C26_OverheadTextFollowsThePlayerAndTheLevelLabelShowsTheLevel()
     {
         StartGame();
-        Assert.Equal("Level 1", Shown("LevelText"));
+        Assert.Equal("Level 1", Shown("/LevelInfoCanvas/LevelText"));
         Transform overHead = GameObject.Find("OverHeadTextCanvas(Clone)").transform;
         Text text = overHead.GetChild(0).GetComponent<Text>();
         Assert.Equal("", text.text ?? "");
@@ -404,7 +398,7 @@ public class LevelTests : HostTest
         Run("1");
         Assert.Equal(1, GameManager.timesTeleported);
         Assert.Equal(132, LevelCreator._level_x_size);
-        Assert.Equal("Level 2", Shown("LevelText"));
+        Assert.Equal("Level 2", Shown("/LevelInfoCanvas/LevelText"));
         Assert.Same(handler, Handler);
         Assert.Equal(3.5f, handler._speed);
         Assert.Equal(1, inventory.TotalNbrOfItems);

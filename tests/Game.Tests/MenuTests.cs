@@ -10,19 +10,6 @@ public class MenuTests : HostTest
     const string Audio = "/UI Scripts/OptionsPanel/AudioTab/";
     const string Video = "/UI Scripts/OptionsPanel/VideoTab/";
 
-    // What `show` prints for the Text at that path; null when it is not shown.
-    string Shown(string path)
-    {
-        Take();
-        Run("show");
-        foreach (string line in Take().Split('\n'))
-        {
-            if (line.StartsWith(path + ": "))
-                return line.Substring(path.Length + 2).TrimEnd('\r');
-        }
-        return null;
-    }
-
     static GameObject At(string path)
     {
         string[] parts = path.Trim('/').Split('/', 2);

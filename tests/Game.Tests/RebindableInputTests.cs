@@ -33,18 +33,6 @@ public class RebindableInputTests : HostTest
         RebindableInput.rebindableAxes[(int)name] = new RebindableAxis(name, positive, axis, negative, inverted);
     }
 
-    string Shown(string path)
-    {
-        Take();
-        Run("show");
-        foreach (string line in Take().Split('\n'))
-        {
-            if (line.StartsWith(path + ": "))
-                return line.Substring(path.Length + 2).TrimEnd('\r');
-        }
-        return null;
-    }
-
     [Fact]
     public void SavedBindings_AreReadBackAfterARestart_UnsavedChangesAreNot()
     {
