@@ -33,7 +33,7 @@ public static class GameHost
         switch (scene)
         {
             case 0: MenuScenes.BuildMainMenu(); break;
-            case 1: GameScene.Build(); break;
+            case 1: GameScene.BuildLevel(); break;
             case 2: MenuScenes.BuildGameOver(); break;
             case 3: MenuScenes.BuildAlphaEnd(); break;
         }

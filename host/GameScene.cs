@@ -2,54 +2,54 @@
 // level creator and the canvases persist across levels; the copies built on a reload destroy themselves.
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static class GameScene
 {
-    public static void Build()
+    public static void BuildLevel()
     {
-        // The scene holds a GameManager of its own for a direct start; from the menu the first one is kept.
-        MenuScenes.BuildGameManager();
         MenuScenes.BuildEventSystem();
 
-        GameObject player = global::Build.Obj("player");
-        GameObject infoCanvas = global::Build.Obj("PlayerInfoCanvas", null, true);
-        GameObject itemCanvas = global::Build.Obj("ItemCanvas", null, true);
-        BuildPlayer(player, infoCanvas, itemCanvas);
-        BuildLevelInfoCanvas();
+        // The camera with the level creator comes before the player: on a level load the level creator places
+        // the player first, then the player snaps the camera onto itself and the camera resyncs.
         LevelCreator creator = BuildCamera();
+        GameObject player = Build.Obj("player");
+        GameObject infoCanvas = Build.Obj("PlayerInfoCanvas", null, true);
+        GameObject itemCanvas = Build.Obj("ItemCanvas", null, true);
+        BuildPlayer(player, infoCanvas, itemCanvas);
+        Build.Add<SmoothCamera2D>(creator.gameObject, ("lc", creator), ("edgeRadius", 5f), ("dampTime", 4f));
+        BuildLevelInfoCanvas();
 
-        global::Build.Add<Pathfinder2D>(global::Build.Obj("Pathfinder"), ("Tilesize", 0.5f), ("MoveDiagonal", true));
+        Build.Add<Pathfinder2D>(Build.Obj("Pathfinder"), ("Tilesize", 0.5f), ("MoveDiagonal", true));
 
         // Fog of war: one quad over the level, a texel per two cells, in front of the level.
-        GameObject fog = global::Build.Obj("FogOfWar");
+        GameObject fog = Build.Obj("FogOfWar");
         fog.transform.position = new Vector3(0f, 0f, -1f);
         fog.AddComponent<MeshFilter>();
         Paint(fog, "Fog", new Color(0f, 0f, 0f, 1f));
-        global::Build.Add<CreateFOWMesh>(fog, ("fowType", CreateFOWMesh.FOWType.texture), ("fowSize", 2),
+        Build.Add<CreateFOWMesh>(fog, ("fowType", CreateFOWMesh.FOWType.texture), ("fowSize", 2),
             ("nearRange", 2f), ("lineOfSightRange", 6f), ("smoothValue", 0.5f), ("notVisibleAlpha", 0.5f),
             ("wallMask", (LayerMask)(1 << Prefabs.BlockLayer)), ("overflow", 4));
 
-        global::Build.Add<EnemySpawnerTimer>(global::Build.Obj("EnemySpawner"), ("_enemy", Prefabs.DiggingMelee),
+        Build.Add<EnemySpawnerTimer>(Build.Obj("EnemySpawner"), ("_enemy", Prefabs.DiggingMelee),
             ("_maxDistance", 3f), ("_activateTime", 20f), ("_minActivateTime", 10f), ("_decreaseValue", 1f),
             ("_spawnMinRange", 2f), ("_spawnMaxRange", 4f));
 
-        GameObject background = global::Build.Obj("Background");
+        GameObject background = Build.Obj("Background");
         background.transform.position = new Vector3(0f, 0f, 10f);
         Paint(background, "Background", new Color(1f, 1f, 1f, 1f));
-        global::Build.Add<BackgroundStretcher>(background, ("lc", creator), ("tilingScale", 4f));
+        Build.Add<BackgroundStretcher>(background, ("lc", creator), ("tilingScale", 4f));
 
-        GameObject ground = global::Build.Obj("Ground");
+        GameObject ground = Build.Obj("Ground");
         ground.transform.position = new Vector3(0f, 0f, 5f);
         Paint(ground, "Ground", new Color(1f, 1f, 1f, 1f));
-        global::Build.Add<GroundStretcher>(ground, ("lc", creator), ("tilingScale", 4f));
+        Build.Add<GroundStretcher>(ground, ("lc", creator), ("tilingScale", 4f));
 
         BuildPauseMenu();
 
-        GameObject indicator = global::Build.Obj("CursorIndicator");
-        global::Build.Add<SpriteRenderer>(indicator, ("sprite", global::Build.Sprite("CursorIndicator", 1f)));
-        global::Build.Add<RotateCursorIndicator>(indicator, ("player", player.transform));
+        GameObject indicator = Build.Obj("CursorIndicator");
+        Build.Add<SpriteRenderer>(indicator, ("sprite", Build.Sprite("CursorIndicator", 1f)));
+        Build.Add<RotateCursorIndicator>(indicator, ("player", player.transform));
     }
 
     // The player root with its feet, muzzle point and flamethrower; its UI lives in PlayerInfoCanvas and
@@ -57,22 +57,22 @@ public static class GameScene
     static void BuildPlayer(GameObject player, GameObject infoCanvas, GameObject itemCanvas)
     {
         player.tag = "Player";
-        global::Build.Add<SpriteRenderer>(player, ("sprite", global::Build.Sprite("PlayerBody", 0.8f)));
+        Build.Add<SpriteRenderer>(player, ("sprite", Build.Sprite("PlayerBody", 0.8f)));
         Animator body = player.AddComponent<Animator>();
         player.AddComponent<Rigidbody>();
-        global::Build.Add<BoxCollider>(player, ("size", new Vector3(0.8f, 0.8f, 0.8f)), ("isTrigger", true));
+        Build.Add<BoxCollider>(player, ("size", new Vector3(0.8f, 0.8f, 0.8f)), ("isTrigger", true));
 
-        GameObject feet = global::Build.Obj("feet", player.transform);
-        global::Build.Add<SpriteRenderer>(feet, ("sprite", global::Build.Sprite("PlayerFeet", 0.8f)));
+        GameObject feet = Build.Obj("feet", player.transform);
+        Build.Add<SpriteRenderer>(feet, ("sprite", Build.Sprite("PlayerFeet", 0.8f)));
         Animator feetAnim = feet.AddComponent<Animator>();
 
-        global::Build.Obj("pistol_plame_position", player.transform).transform.localPosition = new Vector3(0.45f, 0f, 0f);
+        Build.Obj("pistol_plame_position", player.transform).transform.localPosition = new Vector3(0.45f, 0f, 0f);
 
         // The flame reaches 2 units in a 30-degree cone along the body's right, from just ahead of its centre.
-        GameObject flame = global::Build.Obj("FlamethrowerFlame", player.transform);
+        GameObject flame = Build.Obj("FlamethrowerFlame", player.transform);
         flame.transform.localPosition = new Vector3(0.2f, 0f, 0f);
         flame.layer = Prefabs.IgnoreRaycastLayer;
-        ParticleSystem flameSystem = global::Build.Add<ParticleSystem>(flame, ("reach", 2f), ("coneDegrees", 30f));
+        ParticleSystem flameSystem = Build.Add<ParticleSystem>(flame, ("reach", 2f), ("coneDegrees", 30f));
         FlamethrowerParticle flameParticle = flame.AddComponent<FlamethrowerParticle>();
 
         PlayerHandler handler = player.AddComponent<PlayerHandler>();
@@ -80,45 +80,48 @@ public static class GameScene
 
         // PlayerInfoCanvas: pop-up text, bars, juice counter, level, game-over text, controls help, console, skills.
         infoCanvas.AddComponent<Canvas>();
-        global::Build.Add<PlayerInfoCanvas>(infoCanvas, ("belongsToPlayer", player));
+        Build.Add<PlayerInfoCanvas>(infoCanvas, ("belongsToPlayer", player));
         Transform info = infoCanvas.transform;
-        GameObject popUp = Label("PopUpText", info, "").gameObject;
+        GameObject popUp = MenuScenes.Label("PopUpText", info, "").gameObject;
         popUp.AddComponent<Animator>().enabled = false;
-        Image health = Img("Fill", global::Build.Obj("HealthBar", info, true).transform, 1f);
+        Image health = Img("Fill", Build.Obj("HealthBar", info, true).transform, 1f);
         Image lowHp = Img("LowHpOverlay", info, 0f);
         lowHp.color = new Color(1f, 1f, 1f, 0f);
-        Image xp = Img("Fill", global::Build.Obj("XpBar", info, true).transform, 0f);
-        Text level = Label("PlayerLevel", info, "1");
-        GameObject juice = global::Build.Obj("Juice", info, true);
-        global::Build.Add<ZoomElement>(juice, ("_destValue", 1f));
+        Image xp = Img("Fill", Build.Obj("XpBar", info, true).transform, 0f);
+        Text level = MenuScenes.Label("PlayerLevel", info, "1");
+        GameObject juice = Build.Obj("Juice", info, true);
+        Build.Add<ZoomElement>(juice, ("_destValue", 1f));
         Image crystal = Img("Crystal", juice.transform, 1f);
-        Text juiceText = Label("Text", juice.transform, "");
+        Text juiceText = MenuScenes.Label("Text", juice.transform, "");
         // The game-over texts stay transparent until their Animators fade them in.
-        Text gameOver = Label("GameOverText", info, "GAME OVER");
+        Text gameOver = MenuScenes.Label("GameOverText", info, "GAME OVER");
         gameOver.color = new Color(1f, 1f, 1f, 0f);
         gameOver.gameObject.AddComponent<Animator>().enabled = false;
-        Text killedBy = Label("KilledBy", gameOver.transform, "Killed by");
+        Text killedBy = MenuScenes.Label("KilledBy", gameOver.transform, "Killed by");
         killedBy.color = new Color(1f, 1f, 1f, 0f);
         killedBy.gameObject.AddComponent<Animator>().enabled = false;
-        Text controls = Label("ControlsText", info, "");
-        GameObject hide = global::Build.Obj("HideControlsButton", info, true);
+        Text controls = MenuScenes.Label("ControlsText", info, "");
+        GameObject hide = Build.Obj("HideControlsButton", info, true);
         HideControlsText hider = hide.AddComponent<HideControlsText>();
         hide.AddComponent<Button>().onClick.AddListener(hider.ToggleControlsText);
-        Text hideText = Label("Text", hide.transform, "Hide");
+        Text hideText = MenuScenes.Label("Text", hide.transform, "Hide");
+        // A static hint that shows the bound use key, and a blank placeholder that follows the player.
+        Text useHint = MenuScenes.Label("UseHint", info, "Press use to open chests, buy from shops and teleport");
+        Build.Add<UseButtonUpdater>(useHint.gameObject, ("text", useHint));
+        Build.Add<Follow>(Build.Obj("PlayerMarker", info), ("_target", player.transform));
 
         // The console: an InputField (child "Text") under a panel that scrolls in with its Animator.
-        GameObject console = global::Build.Obj("Console", info, true);
+        GameObject console = Build.Obj("Console", info, true);
         Animator consoleAnim = console.AddComponent<Animator>();
         consoleAnim.enabled = false;
-        Text log = Label("Log", console.transform, "");
-        Scrollbar scrollbar = global::Build.Obj("Scrollbar", console.transform, true).AddComponent<Scrollbar>();
-        GameObject input = global::Build.Obj("InputField", console.transform, true);
-        input.AddComponent<InputField>();
-        Label("Text", input.transform, "");
-        global::Build.Add<ConsoleKeyHandler>(input, ("_text", log), ("_scrollBar", scrollbar));
+        Text log = MenuScenes.Label("Log", console.transform, "");
+        Scrollbar scrollbar = Build.Obj("Scrollbar", console.transform, true).AddComponent<Scrollbar>();
+        GameObject input = Build.Obj("InputField", console.transform, true);
+        input.AddComponent<InputField>().textComponent = MenuScenes.Label("Text", input.transform, "");
+        Build.Add<ConsoleKeyHandler>(input, ("_text", log), ("_scrollBar", scrollbar));
 
         // Skill slots: PlayerInfoCanvas/SkillBar/Skills/SlotN/<skill>, four parents up to the canvas.
-        Transform skills = global::Build.Obj("Skills", global::Build.Obj("SkillBar", info, true).transform, true).transform;
+        Transform skills = Build.Obj("Skills", Build.Obj("SkillBar", info, true).transform, true).transform;
         Skill<PistolSkill>(skills, 1, "Pistol", ("skillCooldown", 0.25f), ("baseDamage", 2f),
             ("_pistolFlame", Prefabs.PistolFlame), ("_bullet", Prefabs.PlayerBullet), ("shooter", handler));
         Skill<BombSkill>(skills, 2, "Bomb", ("skillCooldown", 3f), ("baseDamage", 20f),
@@ -134,21 +137,21 @@ public static class GameScene
         // ItemCanvas: the item panel is child 0.
         itemCanvas.AddComponent<Canvas>();
         itemCanvas.AddComponent<ItemCanvas>();
-        RectTransform itemPanel = (RectTransform)global::Build.Obj("ItemPanel", itemCanvas.transform, true).transform;
+        RectTransform itemPanel = (RectTransform)Build.Obj("ItemPanel", itemCanvas.transform, true).transform;
 
-        global::Build.Set(handler, "_player_number", "1");
-        global::Build.Set(handler, "_health", 100f);
-        global::Build.Set(handler, "_speed", 3f);
-        global::Build.Set(handler, "_rollSpeed", 8f);
-        global::Build.Set(handler, "_rollMaxDistance", 2f);
-        global::Build.Set(handler, "_damage", 10f);
-        global::Build.Set(handler, "_diggingPower", 4f);
-        global::Build.Set(handler, "_criticalChance", 5f);
-        global::Build.Set(handler, "_criticalDamageMultp", 2f);
-        global::Build.Set(handler, "juiceAtStart", 100f);
-        global::Build.Set(handler, "_playerSize", 0.4f);
-        global::Build.Set(handler, "_ui_updateInterval", 0.1f);
-        global::Build.Set(handler, "showLevelUp", true);
+        Build.Set(handler, "_player_number", "1");
+        Build.Set(handler, "_health", 100f);
+        Build.Set(handler, "_speed", 3f);
+        Build.Set(handler, "_rollSpeed", 8f);
+        Build.Set(handler, "_rollMaxDistance", 2f);
+        Build.Set(handler, "_damage", 10f);
+        Build.Set(handler, "_diggingPower", 4f);
+        Build.Set(handler, "_criticalChance", 5f);
+        Build.Set(handler, "_criticalDamageMultp", 2f);
+        Build.Set(handler, "juiceAtStart", 100f);
+        Build.Set(handler, "_playerSize", 0.4f);
+        Build.Set(handler, "_ui_updateInterval", 0.1f);
+        Build.Set(handler, "showLevelUp", true);
         handler.juiceText = juiceText;
         handler.playerLevelText = level;
         handler._gameOverText = gameOver;
@@ -181,35 +184,35 @@ public static class GameScene
     // A skill object with a renderer whose material takes the cooldown "_Cutoff".
     static GameObject Skill<T>(Transform skills, int slot, string name, params (string field, object value)[] fields) where T : SkillSlotItem
     {
-        GameObject go = global::Build.Obj(name, global::Build.Obj("Slot" + slot, skills, true).transform, true);
+        GameObject go = Build.Obj(name, Build.Obj("Slot" + slot, skills, true).transform, true);
         Paint(go, name, new Color(1f, 1f, 1f, 1f));
-        global::Build.Add<T>(go, fields);
+        Build.Add<T>(go, fields);
         return go;
     }
 
     static void BuildLevelInfoCanvas()
     {
-        GameObject canvas = global::Build.Obj("LevelInfoCanvas", null, true);
+        GameObject canvas = Build.Obj("LevelInfoCanvas", null, true);
         canvas.AddComponent<Canvas>();
         canvas.AddComponent<LevelInfoCanvas>();
-        Text text = Label("LevelText", canvas.transform, "");
-        global::Build.Add<LevelinfoUpdater>(text.gameObject, ("text", text));
+        Text text = MenuScenes.Label("LevelText", canvas.transform, "");
+        Build.Add<LevelinfoUpdater>(text.gameObject, ("text", text));
     }
 
-    // The MainCamera carries the LevelCreator (and persists with it) and the following camera script.
+    // The MainCamera carries the LevelCreator (and persists with it); the following camera script is added
+    // once the player exists.
     static LevelCreator BuildCamera()
     {
-        GameObject camera = global::Build.Obj("Main Camera");
+        GameObject camera = Build.Obj("Main Camera");
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0f, 0f, -10f);
-        global::Build.Add<Camera>(camera, ("orthographicSize", 5f));
+        Build.Add<Camera>(camera, ("orthographicSize", 5f));
         Transform[] enemies = Prefabs.WorldEnemies;
-        LevelCreator creator = global::Build.Add<LevelCreator>(camera,
+        LevelCreator creator = Build.Add<LevelCreator>(camera,
             ("_levelContainer", Prefabs.LevelContainer),
             ("_rockBlock", Prefabs.RockBlock),
             ("_sandBlock", Prefabs.SandBlock),
             ("_pitBlock", Prefabs.PitBlock),
-            ("_emptyBlock", Prefabs.EmptyBlock),
             ("_reuna", Prefabs.Reuna),
             ("_iceToRockReunaSprites", Prefabs.IceToRockReunaSprites),
             ("_groundToRockReunaSprites", Prefabs.GroundToRockReunaSprites),
@@ -228,40 +231,25 @@ public static class GameScene
             ("_numberOfChests", 4),
             ("_numberOfShops", 2),
             ("spawnSafeDistance", 15));
-        global::Build.Add<SmoothCamera2D>(camera, ("lc", creator), ("edgeRadius", 5f), ("dampTime", 4f));
         return creator;
     }
 
     // The pause panel (hidden by GameUIScripts.Start) with its buttons.
     static void BuildPauseMenu()
     {
-        GameObject canvas = global::Build.Obj("GameMenu", null, true);
+        GameObject canvas = Build.Obj("GameMenu", null, true);
         canvas.AddComponent<Canvas>();
-        GameObject panel = global::Build.Obj("PausePanel", canvas.transform, true);
-        GameUIScripts menu = global::Build.Add<GameUIScripts>(canvas, ("_panel", panel));
-        Label("Text", panel.transform, "Paused");
-        Button("Resume", panel.transform, menu.PauseGame);
-        Button("Full screen", panel.transform, menu.ToggleFullScreen);
-        Button("Main menu", panel.transform, menu.ReturnToMainMenu);
-    }
-
-    static void Button(string name, Transform parent, UnityAction onClick)
-    {
-        GameObject go = global::Build.Obj(name, parent, true);
-        go.AddComponent<Button>().onClick.AddListener(onClick);
-        Label("Text", go.transform, name);
-    }
-
-    static Text Label(string name, Transform parent, string text)
-    {
-        Text t = global::Build.Obj(name, parent, true).AddComponent<Text>();
-        t.text = text;
-        return t;
+        GameObject panel = Build.Obj("PausePanel", canvas.transform, true);
+        GameUIScripts menu = Build.Add<GameUIScripts>(canvas, ("_panel", panel));
+        MenuScenes.Label("Text", panel.transform, "Paused");
+        MenuScenes.Button("Resume", panel.transform, "Resume", menu.PauseGame);
+        MenuScenes.Button("Full screen", panel.transform, "Full screen", menu.ToggleFullScreen);
+        MenuScenes.Button("Main menu", panel.transform, "Main menu", menu.ReturnToMainMenu);
     }
 
     static Image Img(string name, Transform parent, float fill)
     {
-        Image image = global::Build.Obj(name, parent, true).AddComponent<Image>();
+        Image image = Build.Obj(name, parent, true).AddComponent<Image>();
         image.fillAmount = fill;
         return image;
     }

@@ -84,13 +84,13 @@ public static class MenuScenes
         Build.Obj("Kongregate").AddComponent<Kongregate>();
     }
 
-    // The GameManager object: music AudioSource first (holding the scene's music), effects second, then the
+    // The GameManager object: music AudioSource first (holding the menu's music), effects second, then the
     // manager and the cursor.
     public static GameObject BuildGameManager()
     {
         GameObject go = Build.Obj("GameManager");
         AudioSource music = go.AddComponent<AudioSource>();
-        music.clip = Resources.LoadAll<AudioClip>("Musics")[Application.loadedLevel == 0 ? 0 : 1];
+        music.clip = Resources.LoadAll<AudioClip>("Musics")[0];
         go.AddComponent<AudioSource>();
         Build.Add<GameManager>(go,
             ("allItems", Prefabs.AllItems),
@@ -177,14 +177,14 @@ public static class MenuScenes
         return key;
     }
 
-    static Text Label(string name, Transform parent, string text)
+    public static Text Label(string name, Transform parent, string text)
     {
         Text t = Build.Obj(name, parent, true).AddComponent<Text>();
         t.text = text;
         return t;
     }
 
-    static Button Button(string name, Transform parent, string label, params UnityAction[] onClick)
+    public static Button Button(string name, Transform parent, string label, params UnityAction[] onClick)
     {
         GameObject go = Build.Obj(name, parent, true);
         Button button = go.AddComponent<Button>();

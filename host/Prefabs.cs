@@ -13,7 +13,7 @@ public static class Prefabs
     public const int BlockLayer = 9;
 
     public static GameObject LevelContainer;
-    public static Transform RockBlock, SandBlock, PitBlock, EmptyBlock, Reuna, LevelEdge;
+    public static Transform RockBlock, SandBlock, PitBlock, Reuna, LevelEdge;
     public static Sprite[] IceToRockReunaSprites, GroundToRockReunaSprites, PitToAnythingReunaSprites, LevelEdgeSprites;
     public static Transform Chest, Shop, Crystal, LevelEnd;
     public static Transform BasicMelee, DiggingMelee, Shooting, JumpAttack, JumpingToad, Explosive, WormSpawner, Worm;
@@ -30,7 +30,6 @@ public static class Prefabs
         RockBlock = Block("RockBlock", "Rock", 4f);
         SandBlock = Block("SandBlock", "Sand", 2f);
         PitBlock = Block("PitBlock", "Untagged", 1f);
-        EmptyBlock = Block("EmptyBlock", "Untagged", 1f);
         Reuna = Sprited(Engine.NewPrefab("Reuna"), "Reuna").transform;
         IceToRockReunaSprites = Build.Sprites("IceToRockReuna", 15);
         GroundToRockReunaSprites = Build.Sprites("GroundToRockReuna", 15);
@@ -78,7 +77,10 @@ public static class Prefabs
 
     static void BuildEffects()
     {
+        // Blood takes its sprite renderer's sorting, then moves to its own layer.
         BloodParticles = Particles("BloodParticles");
+        Build.Add<SetParticleSortingLayer>(BloodParticles.gameObject,
+            ("sr", BloodParticles.gameObject.AddComponent<SpriteRenderer>()), ("blood", true));
         DigParticles = Particles("DigParticles");
         ImpactParticles = Particles("ImpactParticles");
         Explosion = Particles("Explosion").gameObject;

@@ -36,7 +36,6 @@ public class ItemShop : MonoBehaviour {
 		category2 = allCategories[1];
 		transform.GetChild(1).GetComponent<ShopItem>().SetShopItem(category2);
  
-		RandomizeCategories();
 		category3 = allCategories[2];
 		transform.GetChild(2).GetComponent<ShopItem>().SetShopItem(category3);
     }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using AxisName = RebindableAxis.AxisName;
 
 /// <summary>
 /// The players' bindings, one RebindableAxis per AxisName at the index of its value. They are
@@ -26,26 +25,26 @@ public static class RebindableInput
 
     private static void LoadKeysAndAxes()
     {
-        rebindableAxes = new RebindableAxis[Enum.GetValues(typeof(AxisName)).Length];
-        rebindableAxes[(int)AxisName.Player1Vertical] = new RebindableAxis(AxisName.Player1Vertical, KeyCode.W, "", KeyCode.S);
-        rebindableAxes[(int)AxisName.Player1Horizontal] = new RebindableAxis(AxisName.Player1Horizontal, KeyCode.D, "", KeyCode.A);
-        rebindableAxes[(int)AxisName.Player1Fire1] = new RebindableAxis(AxisName.Player1Fire1, KeyCode.Mouse0, "");
-        rebindableAxes[(int)AxisName.Player1Fire2] = new RebindableAxis(AxisName.Player1Fire2, KeyCode.Q, "");
-        rebindableAxes[(int)AxisName.Player1Fire3] = new RebindableAxis(AxisName.Player1Fire3, KeyCode.Space, "");
-        rebindableAxes[(int)AxisName.Player1Fire4] = new RebindableAxis(AxisName.Player1Fire4, KeyCode.Mouse1, "");
-        rebindableAxes[(int)AxisName.Player1Use] = new RebindableAxis(AxisName.Player1Use, KeyCode.E, "");
-        rebindableAxes[(int)AxisName.Player1Pause] = new RebindableAxis(AxisName.Player1Pause, KeyCode.P, "");
+        rebindableAxes = new RebindableAxis[Enum.GetValues(typeof(RebindableAxis.AxisName)).Length];
+        rebindableAxes[(int)RebindableAxis.AxisName.Player1Vertical] = new RebindableAxis(RebindableAxis.AxisName.Player1Vertical, KeyCode.W, "", KeyCode.S);
+        rebindableAxes[(int)RebindableAxis.AxisName.Player1Horizontal] = new RebindableAxis(RebindableAxis.AxisName.Player1Horizontal, KeyCode.D, "", KeyCode.A);
+        rebindableAxes[(int)RebindableAxis.AxisName.Player1Fire1] = new RebindableAxis(RebindableAxis.AxisName.Player1Fire1, KeyCode.Mouse0, "");
+        rebindableAxes[(int)RebindableAxis.AxisName.Player1Fire2] = new RebindableAxis(RebindableAxis.AxisName.Player1Fire2, KeyCode.Q, "");
+        rebindableAxes[(int)RebindableAxis.AxisName.Player1Fire3] = new RebindableAxis(RebindableAxis.AxisName.Player1Fire3, KeyCode.Space, "");
+        rebindableAxes[(int)RebindableAxis.AxisName.Player1Fire4] = new RebindableAxis(RebindableAxis.AxisName.Player1Fire4, KeyCode.Mouse1, "");
+        rebindableAxes[(int)RebindableAxis.AxisName.Player1Use] = new RebindableAxis(RebindableAxis.AxisName.Player1Use, KeyCode.E, "");
+        rebindableAxes[(int)RebindableAxis.AxisName.Player1Pause] = new RebindableAxis(RebindableAxis.AxisName.Player1Pause, KeyCode.P, "");
         for (int i = 0; i < rebindableAxes.Length; i++)
         {
-            string key = "Axis" + (AxisName)i;
+            string key = "Axis" + (RebindableAxis.AxisName)i;
             if (PlayerPrefs.HasKey(key + "Pos"))
             {
-                rebindableAxes[i] = new RebindableAxis((AxisName)i, (KeyCode)PlayerPrefs.GetInt(key + "Pos"), PlayerPrefs.GetString(key + "PosName"),
+                rebindableAxes[i] = new RebindableAxis((RebindableAxis.AxisName)i, (KeyCode)PlayerPrefs.GetInt(key + "Pos"), PlayerPrefs.GetString(key + "PosName"),
                     (KeyCode)PlayerPrefs.GetInt(key + "Neg"), PlayerPrefs.GetInt(key + "Inverted") == 1);
             }
             else if (rebindableAxes[i] == null)
             {
-                rebindableAxes[i] = new RebindableAxis((AxisName)i, KeyCode.None, "");
+                rebindableAxes[i] = new RebindableAxis((RebindableAxis.AxisName)i, KeyCode.None, "");
             }
         }
     }
@@ -54,7 +53,7 @@ public static class RebindableInput
     {
         for (int i = 0; i < rebindableAxes.Length; i++)
         {
-            string key = "Axis" + (AxisName)i;
+            string key = "Axis" + (RebindableAxis.AxisName)i;
             PlayerPrefs.SetInt(key + "Pos", (int)rebindableAxes[i].axisPos);
             PlayerPrefs.SetString(key + "PosName", rebindableAxes[i].axisPosName);
             PlayerPrefs.SetInt(key + "Neg", (int)rebindableAxes[i].axisNeg);
@@ -66,7 +65,7 @@ public static class RebindableInput
     /// A joystick axis gives its raw value; keys give +1 for the positive, -1 for the negative and
     /// 0 for neither or both. inverted flips the sign.
     /// </summary>
-    public static float GetAxisRaw(AxisName name)
+    public static float GetAxisRaw(RebindableAxis.AxisName name)
     {
         RebindableAxis axis = rebindableAxes[(int)name];
         float value;
@@ -81,25 +80,25 @@ public static class RebindableInput
         return axis.inverted ? -value : value;
     }
 
-    public static bool GetKeyUp(AxisName name)
+    public static bool GetKeyUp(RebindableAxis.AxisName name)
     {
         return Input.GetKeyUp(rebindableAxes[(int)name].axisPos);
     }
 
     // A joystick axis drives both directions, so its name stands for both keys.
-    public static string GetPositiveKeyNameFromAxis(AxisName name)
+    public static string GetPositiveKeyNameFromAxis(RebindableAxis.AxisName name)
     {
         RebindableAxis axis = rebindableAxes[(int)name];
         return axis.axisPosName != String.Empty ? axis.axisPosName : axis.axisPos.ToString();
     }
 
-    public static string GetNegativeKeyNameFromAxis(AxisName name)
+    public static string GetNegativeKeyNameFromAxis(RebindableAxis.AxisName name)
     {
         RebindableAxis axis = rebindableAxes[(int)name];
         return axis.axisPosName != String.Empty ? axis.axisPosName : axis.axisNeg.ToString();
     }
 
-    public static bool GetInvertedFromAxis(AxisName name)
+    public static bool GetInvertedFromAxis(RebindableAxis.AxisName name)
     {
         return rebindableAxes[(int)name].inverted;
     }

@@ -9,6 +9,9 @@ public class ResolutionController : MonoBehaviour
 {
     public enum DisplayModes { Windowed, Borderless, Fullscreen }
 
+    // The mode last applied in this run, kept while the menu is loaded again; null until one is.
+    public static DisplayModes? appliedDisplayMode;
+
     // One entry per size, smallest first.
     public Resolution[] SortedResolutions;
 
@@ -22,15 +25,32 @@ public class ResolutionController : MonoBehaviour
         List<Resolution> sizes = new List<Resolution>();
         foreach (Resolution resolution in Screen.resolutions)
         {
-            if (!sizes.Exists(size => size.width == resolution.width && size.height == resolution.height))
+            // Inserted in order of width, then height; a size already listed is skipped.
+            int index = 0;
+            while (index < sizes.Count && (sizes[index].width < resolution.width
+                || (sizes[index].width == resolution.width && sizes[index].height < resolution.height)))
             {
-                sizes.Add(resolution);
+                index++;
+            }
+            if (index == sizes.Count || sizes[index].width != resolution.width || sizes[index].height != resolution.height)
+            {
+                sizes.Insert(index, resolution);
             }
         }
-        sizes.Sort((a, b) => a.width != b.width ? a.width.CompareTo(b.width) : a.height.CompareTo(b.height));
         SortedResolutions = sizes.ToArray();
-        CurrentResolutionIndex = sizes.FindIndex(size => size.width == Screen.width && size.height == Screen.height);
+        CurrentResolutionIndex = -1;
+        for (int i = 0; i < SortedResolutions.Length; i++)
+        {
+            if (SortedResolutions[i].width == Screen.width && SortedResolutions[i].height == Screen.height)
+            {
+                CurrentResolutionIndex = i;
+            }
+        }
         CurrentDisplayMode = Screen.fullScreen ? DisplayModes.Fullscreen : DisplayModes.Windowed;
+        if (appliedDisplayMode.HasValue)
+        {
+            CurrentDisplayMode = appliedDisplayMode.Value;
+        }
     }
 
     /// <summary>
@@ -41,5 +61,6 @@ public class ResolutionController : MonoBehaviour
         Resolution size = SortedResolutions[Mathf.Max(CurrentResolutionIndex, 0)];
         Screen.SetResolution(size.width, size.height, mode == DisplayModes.Fullscreen);
         CurrentDisplayMode = mode;
+        appliedDisplayMode = mode;
     }
 }

@@ -444,11 +444,14 @@ public class UI_Scripts : MonoBehaviour
     {
         diggingHighlight.isOn = GameManager.diggingHighlight;
 
-        musicToggle.isOn = !GameManager.musicAudioSource.mute;
+        // A slider's change event unmutes, so the mute states are read first and shown after the sliders.
+        bool musicOn = !GameManager.musicAudioSource.mute;
+        bool effectsOn = !GameManager.effectsAudioSource.mute;
         musicVolume.value = GameManager.musicAudioSource.volume;
-
-        effectsToggle.isOn = !GameManager.effectsAudioSource.mute;
         effectsVolume.value = GameManager.effectsAudioSource.volume;
+
+        musicToggle.isOn = musicOn;
+        effectsToggle.isOn = effectsOn;
     }
 
     public void OpenCloseOptionsMenu()

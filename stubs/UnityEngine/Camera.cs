@@ -39,15 +39,6 @@ namespace UnityEngine
                 (position.y - eye.y) * pixelsPerUnit + Screen.height / 2f, position.z - eye.z);
         }
 
-        // Host and tests: the reverse, z being the distance in front of the camera.
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Vector3 eye = transform.position;
-            float unitsPerPixel = 2f * orthographicSize / Screen.height;
-            return new Vector3(eye.x + (position.x - Screen.width / 2f) * unitsPerPixel,
-                eye.y + (position.y - Screen.height / 2f) * unitsPerPixel, eye.z + position.z);
-        }
-
         internal static void ResetState()
         {
             cameras.Clear();

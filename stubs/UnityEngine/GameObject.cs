@@ -13,19 +13,8 @@ namespace UnityEngine
         internal bool persistent;  // kept through scene loads
         internal bool dying;       // Destroy called; gone at the end of the frame
 
-        public GameObject() : this("New Game Object", false)
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
-        {
-            foreach (Type t in components)
-                if (!typeof(Transform).IsAssignableFrom(t))
-                    AddComponent(t);
         }
 
         internal GameObject(string name, bool rect)
@@ -91,14 +80,6 @@ namespace UnityEngine
                 if (c is T found)
                     return found;
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c))
-                    return c;
-            return null;
         }
 
         public T[] GetComponents<T>()

@@ -402,14 +402,24 @@ namespace UnityEngine
             float deltaX = CellSize / Math.Abs(d.x), deltaY = CellSize / Math.Abs(d.y);
             foreach (Entry e in big)
                 TestRay(e, origin, d, layerMask, ref best, ref bestT);
+            // Like the other searches, the ray reaches Margin further: the cells within m of each cell it crosses,
+            // all of them at first, then the row or column that each step adds.
+            int m = (int)Math.Ceiling(Margin / CellSize);
+            int x0 = cx - m, y0 = cy - m, x1 = cx + m, y1 = cy + m;
             while (true)
             {
-                if ((d.x >= 0f && cx > gridX1) || (d.x <= 0f && cx < gridX0) || (d.y >= 0f && cy > gridY1) || (d.y <= 0f && cy < gridY0))
+                if ((d.x >= 0f && cx - m > gridX1) || (d.x <= 0f && cx + m < gridX0) || (d.y >= 0f && cy - m > gridY1) || (d.y <= 0f && cy + m < gridY0))
                     break;
-                List<Entry> cell;
-                if (grid.TryGetValue(Key(cx, cy), out cell))
-                    foreach (Entry e in cell)
-                        TestRay(e, origin, d, layerMask, ref best, ref bestT);
+                for (int x = x0; x <= x1; x++)
+                {
+                    for (int y = y0; y <= y1; y++)
+                    {
+                        List<Entry> cell;
+                        if (grid.TryGetValue(Key(x, y), out cell))
+                            foreach (Entry e in cell)
+                                TestRay(e, origin, d, layerMask, ref best, ref bestT);
+                    }
+                }
                 float leave = Math.Min(nextX, nextY);
                 if (float.IsPositiveInfinity(leave) || !(leave <= maxDistance) || (best != null && bestT <= leave))
                     break;
@@ -417,11 +427,17 @@ namespace UnityEngine
                 {
                     cx += stepX;
                     nextX += deltaX;
+                    x0 = x1 = cx + stepX * m;
+                    y0 = cy - m;
+                    y1 = cy + m;
                 }
                 else
                 {
                     cy += stepY;
                     nextY += deltaY;
+                    y0 = y1 = cy + stepY * m;
+                    x0 = cx - m;
+                    x1 = cx + m;
                 }
             }
             if (best == null)
@@ -542,7 +558,7 @@ namespace UnityEngine
         }
 
         // For ParticleSystem.StepAll: objects of live colliders (not on self) whose box comes within reach of
-        // from in x and y, with their box centre within coneDegrees / 2 of direction.
+        // from in x and y and meets the cone of coneDegrees around direction.
         internal static List<GameObject> InCone(Vector3 from, Vector3 direction, float reach, float coneDegrees, GameObject self)
         {
             List<GameObject> result = new List<GameObject>();
@@ -550,6 +566,7 @@ namespace UnityEngine
             float length = (float)Math.Sqrt(direction.x * direction.x + direction.y * direction.y);
             float dx = length > 0f ? direction.x / length : 0f, dy = length > 0f ? direction.y / length : 0f;
             float cos = (float)Math.Cos(coneDegrees * 0.5f * Math.PI / 180.0);
+            float sin = (float)Math.Sin(coneDegrees * 0.5f * Math.PI / 180.0);
             float r = reach + Margin;
             foreach (Entry e in Near(from.x - r, from.y - r, from.x + r, from.y + r))
             {
@@ -562,13 +579,26 @@ namespace UnityEngine
                 float nx = Math.Clamp(from.x, e.min.x, e.max.x) - from.x, ny = Math.Clamp(from.y, e.min.y, e.max.y) - from.y;
                 if (nx * nx + ny * ny > reach * reach)
                     continue;
-                float cx = (e.min.x + e.max.x) * 0.5f - from.x, cy = (e.min.y + e.max.y) * 0.5f - from.y;
-                float toCenter = (float)Math.Sqrt(cx * cx + cy * cy);
-                if (toCenter > 1e-5f && (cx * dx + cy * dy) / toCenter < cos)
-                    continue;
-                result.Add(go);
+                // A corner of the box lies within the half-angle, or an edge of the cone runs through the box (as
+                // one does when the box is wider than the cone there, or holds from).
+                bool meets = RayMeets(from, dx * cos - dy * sin, dx * sin + dy * cos, e)
+                    || RayMeets(from, dx * cos + dy * sin, dy * cos - dx * sin, e);
+                for (int k = 0; k < 4 && !meets; k++)
+                {
+                    float vx = ((k & 1) == 0 ? e.min.x : e.max.x) - from.x, vy = ((k & 2) == 0 ? e.min.y : e.max.y) - from.y;
+                    meets = vx * dx + vy * dy >= (float)Math.Sqrt(vx * vx + vy * vy) * cos;
+                }
+                if (meets)
+                    result.Add(go);
             }
             return result;
+        }
+
+        // Whether the ray from the point from along (dx, dy) passes through the box in x and y.
+        static bool RayMeets(Vector3 from, float dx, float dy, Entry e)
+        {
+            float near, far;
+            return Slab(new Vector3(from.x, from.y, (e.min.z + e.max.z) * 0.5f), new Vector3(dx, dy, 0f), e.min, e.max, out near, out far);
         }
 
         #endregion

@@ -96,80 +96,10 @@ namespace UnityEngine
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
         }
 
-        private static float Dot(Quaternion a, Quaternion b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-        }
-
-        // A rotation whose forward (z) axis points along forward and whose up (y) axis leans to up.
-        public static Quaternion LookRotation(Vector3 forward, Vector3 up)
-        {
-            Vector3 f = forward.normalized;
-            if (f == Vector3.zero)
-            {
-                return identity;
-            }
-            Vector3 r = Vector3.Cross(up, f).normalized;
-            if (r == Vector3.zero)
-            {
-                // forward is along up: use any right axis square to it.
-                r = Vector3.Cross(Math.Abs(f.x) < 0.9f ? Vector3.right : Vector3.forward, f).normalized;
-            }
-            Vector3 u = Vector3.Cross(f, r);
-            return FromAxes(r, u, f);
-        }
-
-        public static Quaternion LookRotation(Vector3 forward)
-        {
-            return LookRotation(forward, Vector3.up);
-        }
-
+        // Only particles are turned this way and nothing reads their rotation: it stays a plain rotation.
         public void SetLookRotation(Vector3 view)
         {
-            this = LookRotation(view);
-        }
-
-        // Quaternion of the rotation matrix whose columns are r, u, f.
-        private static Quaternion FromAxes(Vector3 r, Vector3 u, Vector3 f)
-        {
-            double m00 = r.x, m01 = u.x, m02 = f.x;
-            double m10 = r.y, m11 = u.y, m12 = f.y;
-            double m20 = r.z, m21 = u.z, m22 = f.z;
-            double trace = m00 + m11 + m22;
-            double qx, qy, qz, qw;
-            if (trace > 0)
-            {
-                double s = Math.Sqrt(trace + 1.0) * 2;
-                qw = 0.25 * s;
-                qx = (m21 - m12) / s;
-                qy = (m02 - m20) / s;
-                qz = (m10 - m01) / s;
-            }
-            else if (m00 > m11 && m00 > m22)
-            {
-                double s = Math.Sqrt(1.0 + m00 - m11 - m22) * 2;
-                qw = (m21 - m12) / s;
-                qx = 0.25 * s;
-                qy = (m01 + m10) / s;
-                qz = (m02 + m20) / s;
-            }
-            else if (m11 > m22)
-            {
-                double s = Math.Sqrt(1.0 + m11 - m00 - m22) * 2;
-                qw = (m02 - m20) / s;
-                qx = (m01 + m10) / s;
-                qy = 0.25 * s;
-                qz = (m12 + m21) / s;
-            }
-            else
-            {
-                double s = Math.Sqrt(1.0 + m22 - m00 - m11) * 2;
-                qw = (m10 - m01) / s;
-                qx = (m02 + m20) / s;
-                qy = (m12 + m21) / s;
-                qz = 0.25 * s;
-            }
-            return new Quaternion((float)qx, (float)qy, (float)qz, (float)qw);
+            this = identity;
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)

@@ -22,11 +22,6 @@ namespace UnityEngine
 
         public static Resolution[] resolutions { get { return (Resolution[])modes.Clone(); } }
 
-        public static Resolution currentResolution
-        {
-            get { return new Resolution { width = currentWidth, height = currentHeight }; }
-        }
-
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             currentWidth = width;

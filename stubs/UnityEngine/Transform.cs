@@ -29,12 +29,6 @@ namespace UnityEngine
             set { lp = value; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return lr; }
-            set { lr = value; }
-        }
-
         public Vector3 localScale
         {
             get { return ls; }

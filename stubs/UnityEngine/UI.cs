@@ -114,7 +114,23 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public string text { get; set; } = "";
+        private string _text = "";
+
+        // The Text that shows the field's text.
+        public Text textComponent { get; set; }
+
+        // Kept in step with the shown text.
+        public string text
+        {
+            get { return _text; }
+            set
+            {
+                _text = value;
+                if (textComponent != null)
+                    textComponent.text = value;
+            }
+        }
+
         public void ActivateInputField()
         {
         }

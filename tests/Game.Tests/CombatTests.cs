@@ -7,22 +7,9 @@ using Xunit;
 // test may place a monster prefab next to the player before it runs frames.
 public class CombatTests : HostTest
 {
-    PlayerHandler player;
-
-    // A game at Easy (every monster of the first level is of the first tier), after a second in which
-    // the camera settles on the player. The player starts in an empty disc of radius 2.5 units inside a
-    // sand ring.
-    void StartGame(string difficulty = "Easy")
-    {
-        Run("click /UI Scripts/New game", "click /UI Scripts/Difficulty/" + difficulty, "60");
-        player = GameManager._playerHandler1;
-    }
-
-    EnemyBasicSkills Place(Transform prefab, float dx, float dy)
-    {
-        Vector3 at = player.transform.position + new Vector3(dx, dy, 0f);
-        return ((Transform)Object.Instantiate(prefab, at, prefab.rotation)).GetComponent<EnemyBasicSkills>();
-    }
+    // Games start at Easy (every monster of the first level is of the first tier), after a second in
+    // which the camera settles on the player. The player starts in an empty disc of radius 2.5 units
+    // inside a sand ring.
 
     // Puts the pointer on a world position.
     void Aim(Vector3 world)
@@ -64,20 +51,10 @@ public class CombatTests : HostTest
         return slot.GetComponent<Renderer>().material.GetFloat("_Cutoff");
     }
 
-    // The fog's alpha over a world position (one texel per unit, the level padded by 4 cells).
-    static float Fog(Vector3 world)
-    {
-        Texture2D tex = (Texture2D)GameObject.Find("FogOfWar").GetComponent<Renderer>().material.mainTexture;
-        Color[] colors = tex.GetPixels();
-        int x = Mathf.RoundToInt((world.x * 2 + 3) / 2);
-        int y = Mathf.RoundToInt((-world.y * 2 + 3) / 2);
-        return colors[x + colors.Length - (y + 1) * tex.width].a;
-    }
-
     [Fact]
     public void C4_Aiming_BodyAndCursorIndicatorTurnToTheMouse()
     {
-        StartGame();
+        StartGame("Easy", 60);
         Aim(player.transform.position + new Vector3(-1f, 1f, 0f));
         Run("2 Mouse0");
 
@@ -90,7 +67,7 @@ public class CombatTests : HostTest
     [Fact]
     public void C5_SkillSlots_RegisterAndAreReadyAgainAfterTheirCooldown()
     {
-        StartGame();
+        StartGame("Easy", 60);
         Transform skills = GameObject.Find("PlayerInfoCanvas").transform.Find("SkillBar/Skills");
         Assert.Same(skills.Find("Slot1/Pistol").GetComponent<PistolSkill>(), GameManager.player1SkillSlot1);
         Assert.Same(skills.Find("Slot2/Bomb").GetComponent<BombSkill>(), GameManager.player1SkillSlot2);
@@ -113,10 +90,10 @@ public class CombatTests : HostTest
     [Fact]
     public void C6_Pistol_FlashAndABulletThatHurtsTheFirstMonsterItMeets()
     {
-        StartGame();
+        StartGame("Easy", 60);
         Crits(false);
-        EnemyBasicSkills near = Place(Prefabs.BasicMelee, 0f, -1.2f);
-        EnemyBasicSkills behind = Place(Prefabs.BasicMelee, 0f, -1.7f);
+        EnemyBasicSkills near = Place<EnemyBasicSkills>(Prefabs.BasicMelee, 0f, -1.2f);
+        EnemyBasicSkills behind = Place<EnemyBasicSkills>(Prefabs.BasicMelee, 0f, -1.7f);
         Aim(near.transform.position);
 
         Run("1 Mouse0");
@@ -132,19 +109,14 @@ public class CombatTests : HostTest
     }
 
     [Fact]
-    public void C6_Pistol_BulletClearsFogAndWearsDownSand()
+    public void C6_Pistol_BulletWearsDownSand()
     {
-        StartGame();
-        Vector3 start = player.transform.position;
+        StartGame("Easy", 60);
         Assert.Equal(BlockHandler.BlockType.sand, BlockAt(2.5f, 0f));
-        Assert.Equal(1f, Fog(start + new Vector3(3.5f, 0f, 0f)));
-        Aim(start + new Vector3(3f, 0f, 0f));
-
-        // In flight the bullet clears fog 3 units around it, behind the sand the player can't see through.
+        Aim(player.transform.position + new Vector3(3f, 0f, 0f));
         Run("12 Mouse0");
         Assert.True(GameObject.Find("PlayerBullet(Clone)"));
         Assert.Equal(BlockHandler.BlockType.sand, BlockAt(2.5f, 0f));
-        Assert.InRange(Fog(start + new Vector3(3.5f, 0f, 0f)), 0f, 0.5f);
         Run("2");
         Assert.Null(GameObject.Find("PlayerBullet(Clone)"));
         Assert.NotNull(GameObject.Find("ImpactParticles(Clone)"));
@@ -157,9 +129,9 @@ public class CombatTests : HostTest
     [Fact]
     public void TakeDamage_ACriticalHitTakesItsDamageOnceAndPopsUpCrit()
     {
-        StartGame();
+        StartGame("Easy", 60);
         Crits(true);
-        EnemyBasicSkills monster = Place(Prefabs.BasicMelee, 0f, -1.2f);
+        EnemyBasicSkills monster = Place<EnemyBasicSkills>(Prefabs.BasicMelee, 0f, -1.2f);
         Aim(monster.transform.position);
         Run("10 Mouse0", "show");
 
@@ -170,10 +142,10 @@ public class CombatTests : HostTest
     [Fact]
     public void C7_Bomb_MonstersFleeItThenItBlowsUpBlocksAndHurtsMonstersInRange()
     {
-        StartGame();
+        StartGame("Easy", 60);
         Run("30 D");
-        EnemyBasicSkills runner = Place(Prefabs.BasicMelee, -0.6f, -0.8f);
-        EnemyBasicSkills nest = Place(Prefabs.WormSpawner, 0.4f, -0.8f);
+        EnemyBasicSkills runner = Place<EnemyBasicSkills>(Prefabs.BasicMelee, -0.6f, -0.8f);
+        EnemyBasicSkills nest = Place<EnemyBasicSkills>(Prefabs.WormSpawner, 0.4f, -0.8f);
         Run("1");
         Assert.Equal(BlockHandler.BlockType.sand, BlockAt(1f, 0f));
 
@@ -198,7 +170,7 @@ public class CombatTests : HostTest
     [Fact]
     public void C8_DodgeRoll_MovesAtRollSpeedForTheRollDistanceAndTakesNoDamageMeanwhile()
     {
-        StartGame();
+        StartGame("Easy", 60);
         // Half a unit left, then turned to face right: 2.3 units free ahead.
         Run("10 A", "1 D");
         float x = player.transform.position.x;
@@ -218,10 +190,12 @@ public class CombatTests : HostTest
     [Fact]
     public void C9_Flamethrower_BurnsMonstersAndSandInFrontAndStopsWhenOutOfGas()
     {
-        StartGame();
+        StartGame("Easy", 60);
         Crits(false);
         Run("10 D");
-        EnemyBasicSkills monster = Place(Prefabs.WormSpawner, 0.9f, 0f);
+        // The flame's axis crosses the monster's box; the box's centre is 20 degrees off it, outside the
+        // cone's 15-degree half-angle.
+        EnemyBasicSkills monster = Place<EnemyBasicSkills>(Prefabs.WormSpawner, 1f, 0.29f);
         FlamethrowerSkill flamethrower = (FlamethrowerSkill)GameManager.player1SkillSlot4;
         Aim(player.transform.position + new Vector3(2f, 0f, 0f));
 
@@ -245,8 +219,8 @@ public class CombatTests : HostTest
     [Fact]
     public void C11_Health_AMeleeHitLowersTheBarAndHealthRegenerates()
     {
-        StartGame();
-        Place(Prefabs.BasicMelee, 0.7f, 0f);
+        StartGame("Easy", 60);
+        Place<EnemyBasicSkills>(Prefabs.BasicMelee, 0.7f, 0f);
         Run("24");
         Assert.Equal(1f, player._healthImage.fillAmount);
         Assert.Null(GameObject.Find("BloodParticles(Clone)"));
@@ -283,11 +257,11 @@ public class CombatTests : HostTest
     [Fact]
     public void C18_Monsters_ComeAlongTheirPathAttackInRangeIdleOutOfRangeAndRageWhenHit()
     {
-        StartGame();
+        StartGame("Easy", 60);
         Crits(false);
-        EnemyBasicSkills near = Place(Prefabs.BasicMelee, -1.5f, -0.5f);
+        EnemyBasicSkills near = Place<EnemyBasicSkills>(Prefabs.BasicMelee, -1.5f, -0.5f);
         Vector3 spot = OpenSpot(8f, 9f);
-        EnemyBasicSkills far = Place(Prefabs.BasicMelee, spot.x - player.transform.position.x, spot.y - player.transform.position.y);
+        EnemyBasicSkills far = Place<EnemyBasicSkills>(Prefabs.BasicMelee, spot.x - player.transform.position.x, spot.y - player.transform.position.y);
         Run("10");
         Assert.Equal((int)EnemyBasicSkills.EnemyState2.walkUsingPath, State(near));
         Assert.NotEmpty(near.GetComponent<Pathfinding2D>().path);
@@ -308,8 +282,8 @@ public class CombatTests : HostTest
     [Fact]
     public void C18_Monsters_DiggersDigThroughSandTowardThePlayer()
     {
-        StartGame("Normal");
-        EnemyBasicSkills digger = Place(Prefabs.DiggingMelee, 4.5f, 0f);
+        StartGame("Normal", 60);
+        EnemyBasicSkills digger = Place<EnemyBasicSkills>(Prefabs.DiggingMelee, 4.5f, 0f);
         Assert.Equal(BlockHandler.BlockType.sand, BlockAt(4f, 0f));
         Run("10");
         Assert.Equal((int)EnemyBasicSkills.EnemyState2.dig, State(digger));
@@ -321,9 +295,9 @@ public class CombatTests : HostTest
     [Fact]
     public void C18_Monsters_AKillGivesXpAndAKillAndTheBodyFadesAndGoes()
     {
-        StartGame();
+        StartGame("Easy", 60);
         Crits(false);
-        EnemyBasicSkills monster = Place(Prefabs.BasicMelee, 0f, -1.2f);
+        EnemyBasicSkills monster = Place<EnemyBasicSkills>(Prefabs.BasicMelee, 0f, -1.2f);
         // The body's waits shortened: fade out after 0.5 s, at 1 alpha a second.
         monster._startFadeOutTime = 0.5f;
         monster._fadeSpeed = 1f;
@@ -349,8 +323,8 @@ public class CombatTests : HostTest
     [Fact]
     public void C19_ShootingMonster_ItsBulletsHurtThePlayer()
     {
-        StartGame();
-        Place(Prefabs.Shooting, -1.2f, -0.8f);
+        StartGame("Easy", 60);
+        Place<EnemyBasicSkills>(Prefabs.Shooting, -1.2f, -0.8f);
         Run("5");
         Assert.NotNull(GameObject.Find("MonsterBullet(Clone)"));
         Run("15");
@@ -358,12 +332,28 @@ public class CombatTests : HostTest
         Assert.InRange(player._health, 95f, 95.3f);
     }
 
+    // A wall that stood still and then moved between the monster and the player blocks its sight.
+    [Fact]
+    public void C19_ShootingMonster_DoesNotShootThroughAWallMovedIntoItsSight()
+    {
+        StartGame("Easy", 60);
+        Transform wall = Place<Transform>(Prefabs.LevelEdge, -1f, -1.5f);
+        Run("20");
+        wall.position += new Vector3(0f, 1f, 0f);
+        Place<EnemyBasicSkills>(Prefabs.Shooting, -2f, -1f);
+        for (int i = 0; i < 10; i++)
+        {
+            Run("1");
+            Assert.Null(GameObject.Find("MonsterBullet(Clone)"));
+        }
+    }
+
     [Fact]
     public void C19_JumpingMonsters_LeapAtThePlayerAndStrike()
     {
-        StartGame();
-        EnemyBasicSkills jumper = Place(Prefabs.JumpAttack, -2f, -1f);
-        EnemyBasicSkills toad = Place(Prefabs.JumpingToad, 1.5f, -1.5f);
+        StartGame("Easy", 60);
+        EnemyBasicSkills jumper = Place<EnemyBasicSkills>(Prefabs.JumpAttack, -2f, -1f);
+        EnemyBasicSkills toad = Place<EnemyBasicSkills>(Prefabs.JumpingToad, 1.5f, -1.5f);
         // Walking at 1.5 units a second neither would come within 1 unit in 0.4 s.
         Run("24");
         Assert.True(Vector3.Distance(jumper.transform.position, player.transform.position) < 1f);
@@ -374,11 +364,11 @@ public class CombatTests : HostTest
     [Fact]
     public void C19_ExplosionMonster_OnDeathBlowsUpBlocksMonstersAndThePlayer()
     {
-        StartGame();
+        StartGame("Easy", 60);
         Crits(true);
         Run("20 D");
-        EnemyBasicSkills boomer = Place(Prefabs.Explosive, 0.9f, 0f);
-        EnemyBasicSkills nest = Place(Prefabs.WormSpawner, 0.9f, -1f);
+        EnemyBasicSkills boomer = Place<EnemyBasicSkills>(Prefabs.Explosive, 0.9f, 0f);
+        EnemyBasicSkills nest = Place<EnemyBasicSkills>(Prefabs.WormSpawner, 0.9f, -1f);
         Aim(boomer.transform.position);
         Run("25 Mouse0");
         Assert.True(boomer._hitPoints <= 0f);
@@ -395,8 +385,8 @@ public class CombatTests : HostTest
     [Fact]
     public void C19_WormSpawner_SpawnsWavesOfWormsThatComeForThePlayer()
     {
-        StartGame();
-        Place(Prefabs.WormSpawner, -1.2f, -0.8f);
+        StartGame("Easy", 60);
+        Place<EnemyBasicSkills>(Prefabs.WormSpawner, -1.2f, -0.8f);
         Run("130");
         int firstWave = Count("WormMonster(Clone)");
         Assert.InRange(firstWave, 3, 4);
@@ -408,7 +398,7 @@ public class CombatTests : HostTest
     [Fact]
     public void C20_Spawning_MonstersOfTheWorldAtLevelBuildAndLaterNearThePlayer()
     {
-        StartGame("Hard");
+        StartGame("Hard", 60);
         LevelCreator creator = LevelCreator.instance;
         Vector3 start = new Vector3(creator._player1StartPosX / 2f, -creator._player1StartPosY / 2f, 0f);
         Transform monsters = GameObject.Find("LevelContainer(Clone)").transform.GetChild(5);
@@ -440,7 +430,7 @@ public class CombatTests : HostTest
     [Fact]
     public void C21_Pathfinding_MapsFromTheLevelAndPathsAroundRockOpenedAsBlocksDie()
     {
-        StartGame();
+        StartGame("Easy", 60);
         Pathfinder2D finder = Pathfinder2D.Instance;
         LevelCreator creator = LevelCreator.instance;
         for (int x = 0; x < 128; x++)

@@ -12,6 +12,7 @@ using Xunit;
 public abstract class HostTest : IDisposable
 {
     protected StringWriter output = new StringWriter();
+    protected PlayerHandler player;
     protected static readonly string PrefsPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + ".prefs");
 
     protected HostTest()
@@ -28,6 +29,7 @@ public abstract class HostTest : IDisposable
         // The bindings load once per program, before first use.
         typeof(RebindableInput).GetMethod("LoadKeysAndAxes", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
         GameManager.timesTeleported = 0;
+        ResolutionController.appliedDisplayMode = null;
         UnityEngine.Random.InitState(7);
         GameHost.Boot(output);
     }
@@ -57,6 +59,21 @@ public abstract class HostTest : IDisposable
                 return line.Substring(path.Length + 2).TrimEnd('\r');
         }
         return null;
+    }
+
+    // A game from the menu at that difficulty, after some frames (60: the camera has settled on the player).
+    protected void StartGame(string difficulty = "Normal", int frames = 2)
+    {
+        Run("click /UI Scripts/New game", "click /UI Scripts/Difficulty/" + difficulty, frames.ToString());
+        player = GameManager._playerHandler1;
+        Take();
+    }
+
+    // A prefab placed at this offset from the player, inside the empty start area.
+    protected T Place<T>(Transform prefab, float dx, float dy) where T : Component
+    {
+        Vector3 at = player.transform.position + new Vector3(dx, dy, 0f);
+        return ((Transform)UnityEngine.Object.Instantiate(prefab, at, prefab.rotation)).GetComponent<T>();
     }
 
     protected static T Find<T>(string name) where T : Component

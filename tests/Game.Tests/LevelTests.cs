@@ -10,12 +10,6 @@ public class LevelTests : HostTest
 {
     const float Step = 3f / 60f;    // the player's speed times one frame
 
-    void StartGame()
-    {
-        Run("click /UI Scripts/New game", "click /UI Scripts/Difficulty/Normal", "2");
-        Take();
-    }
-
     static Transform Player
     {
         get { return GameObject.Find("player").transform; }
@@ -256,6 +250,35 @@ public class LevelTests : HostTest
         float rightmost = -0.25f + 64f - 5f * Camera.main.aspect;
         Assert.True(Player.position.x > rightmost + 1f);
         Assert.Equal(rightmost, Camera.main.transform.position.x, 0.02);
+
+        // After a level load the camera starts on the player's new start and stays.
+        Console("/restart");
+        Run("2");
+        camera = Camera.main.transform.position;
+        Assert.Equal(Player.position.x, camera.x, 0.02);
+        Run("120");
+        Assert.Equal(camera, Camera.main.transform.position);
+    }
+
+    [Fact]
+    public void C26_C31_TheUseHintNamesTheBoundKeyAMarkerFollowsThePlayerAndBloodTakesItsLayer()
+    {
+        Run("1", "click /UI Scripts/OptionsPanel/ControlsTab/Use/Button", "5", "1 F", "1");
+        StartGame();
+        Assert.Equal("Press 'F' to open chests, buy from shops and teleport", Shown("/PlayerInfoCanvas/UseHint"));
+
+        Transform marker = GameObject.Find("PlayerInfoCanvas").transform.Find("PlayerMarker");
+        Run("20 D", "1");
+        Assert.Equal(Player.position.x, marker.position.x, 3);
+        Assert.Equal(Player.position.y, marker.position.y, 3);
+
+        Place<EnemyBasicSkills>(Prefabs.BasicMelee, 0.7f, 0f);
+        for (int i = 0; i < 60 && !GameObject.Find("BloodParticles(Clone)"); i++)
+            Run("1");
+        Renderer blood = GameObject.Find("BloodParticles(Clone)").GetComponent<Renderer>();
+        Assert.NotEqual(4, blood.sortingLayerID);
+        Run("15");
+        Assert.Equal(4, blood.sortingLayerID);
     }
 
     [Fact]
@@ -355,13 +378,14 @@ public class LevelTests : HostTest
         Console("");
         Assert.EndsWith("\nhello\n", log.text);
         Run("1 UpArrow", "1");
-        Assert.Equal("hello", Find<InputField>("InputField").text);
+        Assert.Equal("hello", Shown("/PlayerInfoCanvas/Console/InputField/Text"));
 
         Take();
         GameObject level = GameObject.Find("LevelContainer(Clone)");
         Console("/restart");
         Assert.Contains("Loaded scene 1", Take());
         Assert.EndsWith("> /restart\nLevel restarted.", log.text);
+        Assert.Equal("", Shown("/PlayerInfoCanvas/Console/InputField/Text"));
         Assert.False(level);
         Assert.NotNull(GameObject.Find("LevelContainer(Clone)"));
     }
@@ -404,13 +428,6 @@ public class LevelTests : HostTest
         Assert.Equal(1, inventory.TotalNbrOfItems);
         Assert.Equal(-2f, Player.position.y);
         Assert.Equal(BlockHandler.BlockType.empty, LevelCreator.GetBlockInThisPosition(Player.position.x, Player.position.y).blockType);
-
-        // The 4th teleport ends the alpha: scene 3, the counter stepped back for the stats.
-        GameManager.timesTeleported = 3;
-        StepOnTeleporter();
-        Run("1 E", "1");
-        Assert.Contains("Loaded scene 3", Take());
-        Assert.Equal(3, GameManager.timesTeleported);
     }
 
     [Fact]

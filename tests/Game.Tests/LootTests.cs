@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -5,26 +6,15 @@ using Xunit;
 // Issue: juice, XP, chests, shops, inventory and items work from the host.
 public class LootTests : HostTest
 {
-    PlayerHandler player;
-    InventoryManager inventory;
-
-    void StartGame()
+    InventoryManager inventory
     {
-        Run("click /UI Scripts/New game", "click /UI Scripts/Difficulty/Normal", "1");
-        player = Find<PlayerHandler>("player");
-        inventory = player.GetComponent<InventoryManager>();
-    }
-
-    // A prefab placed at this offset from the player, inside the empty start area.
-    Transform Place(Transform prefab, float x, float y)
-    {
-        return (Transform)Object.Instantiate(prefab, player.transform.position + new Vector3(x, y, 0f), prefab.rotation);
+        get { return player.GetComponent<InventoryManager>(); }
     }
 
     // A monster two units right of the player, shot with the pistol until it dies.
     void KillAMonster(float experienceReward = 0f)
     {
-        EnemyBasicSkills monster = Place(Prefabs.BasicMelee, 2f, 0f).GetComponent<EnemyBasicSkills>();
+        EnemyBasicSkills monster = Place<EnemyBasicSkills>(Prefabs.BasicMelee, 2f, 0f);
         Run("1");
         if (experienceReward > 0f)
             monster.experienceReward = experienceReward;
@@ -85,7 +75,7 @@ public class LootTests : HostTest
     public void C10_Crystal_WalkingOntoOneAddsJuiceThatFliesToTheCounterAndDrains()
     {
         StartGame();
-        Transform crystal = Place(Prefabs.Crystal, 1.5f, 0f);
+        Transform crystal = Place<Transform>(Prefabs.Crystal, 1.5f, 0f);
         Take();
         Run("30 D", "show");
         string shown = Take();
@@ -125,7 +115,7 @@ public class LootTests : HostTest
     public void C13_Chest_TheUseKeyWithEnoughJuiceBuysIt()
     {
         StartGame();
-        Transform chest = Place(Prefabs.Chest, 1.5f, 0f);
+        Transform chest = Place<Transform>(Prefabs.Chest, 1.5f, 0f);
         Run("30 D", "show");
         float price = chest.GetComponent<ItemChest>().GetItemPrice();
         GameObject item = chest.GetComponent<ItemChest>()._item;
@@ -145,7 +135,7 @@ public class LootTests : HostTest
     {
         StartGame();
         player.DecreaseJuice(95f);
-        Transform chest = Place(Prefabs.Chest, 1.5f, 0f);
+        Transform chest = Place<Transform>(Prefabs.Chest, 1.5f, 0f);
         Run("30 D", "show");
         float price = chest.GetComponent<ItemChest>().GetItemPrice();
         Assert.Contains("/OverHeadTextCanvas(Clone)/Text: <color=#ff3030>Not enough Juice</color>\\n(<color=magenta>" + price + " J</color>)", Take());
@@ -161,7 +151,7 @@ public class LootTests : HostTest
     public void C14_Shop_BuyingFromAStandSpendsJuiceAddsTheItemAndClosesTheShop()
     {
         StartGame();
-        ItemShop shop = Place(Prefabs.Shop, 0f, 6f).GetComponent<ItemShop>();
+        ItemShop shop = Place<ItemShop>(Prefabs.Shop, 0f, 6f);
         Run("1");
         InventoryItem.ItemCategory[] categories = { shop.category1, shop.category2, shop.category3 };
         float[] prices = { 30f, 50f, 120f };
@@ -192,6 +182,18 @@ public class LootTests : HostTest
         Assert.Equal(0, shop.transform.childCount);
         Assert.Same(shop.deactivatedSprite, shop.GetComponent<SpriteRenderer>().sprite);
         Assert.Equal("", OverHeadText());
+    }
+
+    [Fact]
+    public void C14_Shop_ItsThreeStandsOfferThreeCategories()
+    {
+        StartGame();
+        ItemShop[] shops = new ItemShop[20];
+        for (int i = 0; i < shops.Length; i++)
+            shops[i] = Place<ItemShop>(Prefabs.Shop, 0f, 6f);
+        Run("1");
+        foreach (ItemShop shop in shops)
+            Assert.Equal(3, new HashSet<InventoryItem.ItemCategory> { shop.category1, shop.category2, shop.category3 }.Count);
     }
 
     [Fact]

@@ -21,11 +21,6 @@ public class MenuTests : HostTest
         return At(path).GetComponent<Button>().interactable;
     }
 
-    void StartGame()
-    {
-        Run("click /UI Scripts/New game", "click /UI Scripts/Difficulty/Normal", "1", "1");
-    }
-
     // Pauses the game with the default key and goes back to the main menu.
     void BackToMenu()
     {
@@ -134,7 +129,9 @@ public class MenuTests : HostTest
     [Fact]
     public void A7_SoundToggles_MuteAreSavedAndShownAfterARestart()
     {
-        Run("1", "click " + Audio + "Effects", "click " + Audio + "Music");
+        // Off after a volume change: at the next start the sliders' change events must not unmute.
+        Run("1", "slide " + Audio + "Music volume 0.5", "slide " + Audio + "Effects volume 0.5");
+        Run("click " + Audio + "Effects", "click " + Audio + "Music");
         Assert.True(GameManager.effectsAudioSource.mute);
         Assert.True(GameManager.musicAudioSource.mute);
         Assert.Equal(0, PlayerPrefs.GetInt("EffectsOn"));
@@ -197,6 +194,13 @@ public class MenuTests : HostTest
         Run("send UI Scripts ToggleWindowedModeText", "send UI Scripts ToggleBordersText", "send UI Scripts ApplyNewScreenSettings");
         Assert.False(Screen.fullScreen);
         Assert.Equal(ResolutionController.DisplayModes.Borderless, Find<ResolutionController>("UI Scripts").CurrentDisplayMode);
+
+        // The menu loaded again shows the mode applied.
+        StartGame();
+        BackToMenu();
+        Run("60");
+        Assert.Equal("YES", Shown(Video + "Windowed/Value"));
+        Assert.Equal("NO", Shown(Video + "Borders/Value"));
     }
 
     [Fact]
