@@ -86,7 +86,7 @@ public static class MenuScenes
 
     // The GameManager object: music AudioSource first (holding the menu's music), effects second, then the
     // manager and the cursor.
-    public static GameObject BuildGameManager()
+    static GameObject BuildGameManager()
     {
         GameObject go = Build.Obj("GameManager");
         AudioSource music = go.AddComponent<AudioSource>();
