@@ -29,7 +29,7 @@ public static class GameScene
         Paint(fog, "Fog", new Color(0f, 0f, 0f, 1f));
         Build.Add<CreateFOWMesh>(fog, ("fowType", CreateFOWMesh.FOWType.texture), ("fowSize", 2),
             ("nearRange", 2f), ("lineOfSightRange", 6f), ("smoothValue", 0.5f), ("notVisibleAlpha", 0.5f),
-            ("wallMask", (LayerMask)(1 << Prefabs.BlockLayer)), ("overflow", 4));
+            ("wallMask", (LayerMask)(1 << Prefabs.BlockLayer)), ("overflow", 4), ("lineOfSightFOW", true));
 
         Build.Add<EnemySpawnerTimer>(Build.Obj("EnemySpawner"), ("_enemy", Prefabs.DiggingMelee),
             ("_maxDistance", 3f), ("_activateTime", 20f), ("_minActivateTime", 10f), ("_decreaseValue", 1f),

@@ -19,7 +19,7 @@ public class BulletHandler : MonoBehaviour
         transform.Translate(Vector3.right * distanceFrame);
         // Clears fog slightly ahead of the bullet's next position so it stays visible while
         // moving.
-        CreateFOWMesh.instance.RemoveFoW(transform.position + Vector3.right * distanceFrame, 3, false, 0f);
+        CreateFOWMesh.instance.RemoveFoW(transform.position + transform.right * distanceFrame, 3, false, 0f);
     }
 
     void OnTriggerEnter(Collider other)

@@ -118,7 +118,7 @@ public class CreateFOWMesh : MonoBehaviour {
 	void Update() {
 		// Reveal runs in Update and the upload in LateUpdate, so other scripts may call RemoveFoW
 		// during Update and still show this frame.
-		RemoveFoW(player.transform.position, nearRange, true, lineOfSightRange);
+		RemoveFoW(player.transform.position, nearRange, lineOfSightFOW, lineOfSightRange);
 	}
 
 	void LateUpdate() {

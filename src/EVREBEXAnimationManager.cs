@@ -10,10 +10,13 @@ public class EVREBEXAnimationManager : MonoBehaviour {
 	private bool isPlaying = false;
 	private float _accumTime = 0f;	
 
+	void Awake () {
+		// The first frame's delta counts from here, not from startup.
+		_timeAtLastFrame = Time.realtimeSinceStartup;
+	}
+
 	void Update () {
 		_timeAtCurrentFrame = Time.realtimeSinceStartup;
-        // The first frame's delta spans all time since startup; it only matters if a clip starts
-        // that frame.
         deltaTime = (_timeAtCurrentFrame - _timeAtLastFrame);
         _timeAtLastFrame = _timeAtCurrentFrame;
 		if(isPlaying){

@@ -85,8 +85,8 @@ public class GameUIScripts : MonoBehaviour {
 			animator.SetBool("fade_out", false);
 			animator.SetBool("fade_in", true);
 			animator.enabled = true;
-			// Each call starts its own fade coroutine, so a quick second pop-up can be faded by
-			// the first call's timer.
+			// An earlier pop-up's fade is stopped, so the new one shows for its whole time.
+			StopAllCoroutines();
 			StartCoroutine(FadeOut(popUpShowTime));
 		}
 	}

@@ -275,13 +275,19 @@ public class InventoryManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Restores player stats, but baseStats and multpStats keep their old values, so the next item
-    /// builds on them.
+    /// Restores player stats, and the base and multiplier values that the next item builds on.
     /// </summary>
     public void ResetInventory()
     {
         inventoryItemSprites.Clear();
         totalNbrOfItems = 0;
+
+        for (int i = 0; i < totalStats.Length; i++)
+        {
+            baseStats[i] = startingStats[i];
+            multpStats[i] = 1f;
+            totalStats[i] = startingStats[i];
+        }
 
         itemPanel.transform.parent.GetComponent<ItemCanvas>().ResetItemPanel();
 

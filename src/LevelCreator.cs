@@ -15,6 +15,9 @@ public class LevelCreator : MonoBehaviour
 
     public int _level_size_x = 128;
     public int _level_size_y = 128;
+    // The sizes set on the component, before any growth.
+    private int _baseLevelSizeX;
+    private int _baseLevelSizeY;
 
     // The level Prefabs
     public GameObject _levelContainer;
@@ -138,6 +141,8 @@ public class LevelCreator : MonoBehaviour
     void Awake()
     {
         _awakeRan = true;
+        _baseLevelSizeX = _level_size_x;
+        _baseLevelSizeY = _level_size_y;
         if (instance == null)
         {
             DontDestroyOnLoad(transform.gameObject);
@@ -165,10 +170,9 @@ public class LevelCreator : MonoBehaviour
         _globalPlayerTransform = transform.Find("/player");
 
         // The level grows by 4 cells per side for each teleport, e.g. timesTeleported = 3 gives
-        // 140 x 140. The instance survives scene loads, so a repeated AwakeStuff on the same
-        // object adds to the size it already has.
-        _level_size_x += GameManager.timesTeleported * 4;
-        _level_size_y += GameManager.timesTeleported * 4;
+        // 140 x 140. The growth counts from the base size, as the instance survives scene loads.
+        _level_size_x = _baseLevelSizeX + GameManager.timesTeleported * 4;
+        _level_size_y = _baseLevelSizeY + GameManager.timesTeleported * 4;
 
         // The static copies are what the static lookup methods and every loop read, so they must
         // be set before either array is allocated.

@@ -407,11 +407,9 @@ public class Pathfinder2D : MonoBehaviour {
 					pathComplete = true;
 				}
 				//else loop through all current nodes options and use PathOpion to test
-				else if (MoveDiagonal)
+				else
 				{
 					
-					// Neighbours are expanded only while MoveDiagonal is set; with it off, the
-					// search ends after popping the start node.
 					NeighbourCheck(reference);
 				}
 			}
@@ -481,7 +479,7 @@ public class Pathfinder2D : MonoBehaviour {
 		if(tempNode.walkable) return new Node(PosX, PosY, tempNode.yCoord,tempNode.ID,tempNode.xCoord,tempNode.zCoord, tempNode.walkable, null);
 		
 		// Start tile is blocked: take the first walkable tile of the surrounding 3x3, scanning row
-		// by row; if none, the blocked node is returned.
+		// by row, its y made negative too; if none, the blocked node is returned.
 		for(int Y = -PosY-1; Y < ( -PosY+2); Y++)
 		{
 			for(int X =  PosX-1;  X< (PosX+2); X++)
@@ -491,7 +489,7 @@ public class Pathfinder2D : MonoBehaviour {
 					Node tempnode = mapref[X,Y];
 					if(tempnode.walkable)
 					{
-						return new Node(X, Y, tempnode.yCoord,tempnode.ID,tempnode.xCoord,tempnode.zCoord, tempnode.walkable, null);
+						return new Node(X, -Y, tempnode.yCoord,tempnode.ID,tempnode.xCoord,tempnode.zCoord, tempnode.walkable, null);
 					}
 				}
 			}
@@ -501,8 +499,8 @@ public class Pathfinder2D : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Expands the eight neighbours of currentNode that are walkable and not closed. Abs undoes the
-	/// negative y a start node carries.
+	/// Expands the eight neighbours of currentNode (four without MoveDiagonal) that are walkable
+	/// and not closed. Abs undoes the negative y a start node carries.
 	/// </summary>
 	void NeighbourCheck(Node[,] mapref)
 	{
@@ -516,7 +514,8 @@ public class Pathfinder2D : MonoBehaviour {
 			{
 				if (y > -1 && y < mapref.GetLength(1)  && x > -1 && (x < mapref.GetLength(0) ))   //may not be the same every size
 				{
-					if (!(y == currentNodeY && x == currentNodeX))          //dont want middle 
+					// Diagonal neighbours only while MoveDiagonal is set.
+					if (!(y == currentNodeY && x == currentNodeX) && (MoveDiagonal || y == currentNodeY || x == currentNodeX))          //dont want middle 
 					{
 						if (mapref[x, y].walkable && !OnClosedList(mapref[x, y].ID))
 						{

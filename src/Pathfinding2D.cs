@@ -3,6 +3,8 @@ using System.Collections;
 
 public class Pathfinding2D : MonoBehaviour {
 	private bool _enabled = true;
+	// Set while the repath loop that Awake starts is still scheduled.
+	private bool _repathing = true;
 	public bool JS; // is this object on JS to C# translation
 	public float _speed;
 	public Transform _player;
@@ -40,6 +42,7 @@ public class Pathfinding2D : MonoBehaviour {
 		else
 		{
 			path.Clear();
+			_repathing = false;
 		}
 
 	}
@@ -107,10 +110,10 @@ public class Pathfinding2D : MonoBehaviour {
 	public void SetEnabled( bool input)
 	{
 		_enabled = input;
-		// Restarts only with an empty path, the state a stopped loop leaves; a loop still waiting
-		// sees the flag itself.
-		if(input && path.Count == 0)
+		// Restarts only a stopped loop; a loop still waiting sees the flag itself.
+		if(input && !_repathing)
 		{
+			_repathing = true;
 			StartCoroutine(UpdatePath(0.1f));
 		}
 	}

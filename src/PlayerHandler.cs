@@ -313,9 +313,8 @@ public class PlayerHandler : MonoBehaviour
 		if (_gameOver)
 		{
 			_gameOverTimer += Time.deltaTime;
-			// Runs every frame after the 3 second delay, so the audio toggle and the game over
-			// screen call repeat each frame from then on.
-			if (_gameOverTimer >= _gameOverTimerMax)
+			// Runs once, in the frame the timer passes the 3 second delay.
+			if (_gameOverTimer >= _gameOverTimerMax && _gameOverTimer - Time.deltaTime < _gameOverTimerMax)
 			{
 				ToggleEffectAudio();
 				GameManager.instance.ShowGameOverScreen();
@@ -334,8 +333,7 @@ public class PlayerHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Called only on the UI interval, yet it drains using one frame's deltaTime, so the real drain
-	/// rate depends on the frame time and not the interval.
+	/// Called only on the UI interval, so it drains one interval's worth.
 	/// </summary>
 	void JuiceUpdate()
 	{
@@ -343,7 +341,7 @@ public class PlayerHandler : MonoBehaviour
 		// here. Juice can still go negative through DecreaseJuice.
 		if (juice >= 0f)
 		{
-			juice -= 0.25f * Time.deltaTime;
+			juice -= 0.25f * _ui_updateInterval;
 			juiceText.text = "<color=magenta>" + juice.ToString("#.0") + "</color> JUICE";
 			if (juice <= 0f)
 			{

@@ -24,15 +24,13 @@ public class TestPerlinNoise : MonoBehaviour
 
     void Start()
     {
+        // CalcNoise reads noiseTex and levelData, so Start must have run before it is called.
+        noiseTex = new Texture2D(pixWidth, pixHeight);
+        levelData = new int[pixHeight, pixWidth];
         if (draw)
         {
-            // CalcNoise reads noiseTex and levelData, so Start must have run with draw set before
-            // it is called.
-            noiseTex = new Texture2D(pixWidth, pixHeight);
             pix = new Color[noiseTex.width * noiseTex.height];
             renderer.material.mainTexture = noiseTex;
-
-            levelData = new int[pixWidth, pixHeight];
         }
     }
 
@@ -78,8 +76,7 @@ public class TestPerlinNoise : MonoBehaviour
                     sample = 0;
                 }
 
-                // levelData is indexed [row, column], so this relies on the width and height being
-                // equal.
+                // levelData is indexed [row, column].
                 levelData[cntY, cntX] = (int)sample;
 
                 if (draw)

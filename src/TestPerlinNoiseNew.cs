@@ -14,7 +14,7 @@ public class TestPerlinNoiseNew : MonoBehaviour
 
     private Texture2D noiseTex;
     private Color[] pix;
-    private int[,] levelData;
+    private float[,] levelData;
 
     private int pixWidth = 128;
     private int pixHeight = 128;
@@ -43,7 +43,7 @@ public class TestPerlinNoiseNew : MonoBehaviour
         pix = new Color[noiseTex.width * noiseTex.height];
         renderer.material.mainTexture = noiseTex;
 
-        levelData = new int[pixWidth, pixHeight];
+        levelData = new float[pixWidth, pixHeight];
     }
 
     public void CalcNoise()
@@ -78,8 +78,7 @@ public class TestPerlinNoiseNew : MonoBehaviour
                     sample = sandColor;
                 }
 
-                // The cast truncates, so emptyColor 1 stores 1 and sandColor 0.8 stores 0.
-                levelData[cntY, cntX] = (int)sample;
+                levelData[cntY, cntX] = sample;
 
                 pix[(int)(y * noiseTex.width + x)] = new Color(sample, sample, sample);
                 x++;
@@ -130,8 +129,7 @@ public class TestPerlinNoiseNew : MonoBehaviour
                 {
                     sample = rockColor;
 
-                    // rockColor 0.4 truncates to 0 when stored.
-                    levelData[cntY, cntX] = (int)sample;
+                    levelData[cntY, cntX] = sample;
 
                     pix[(int)(y * noiseTex.width + x)] = new Color(sample, sample, sample);
                 }
@@ -177,7 +175,7 @@ public class TestPerlinNoiseNew : MonoBehaviour
                     // pitColor also stays 0, so pit pixels are drawn black.
                     sample = pitColor;
 
-                    levelData[cntY, cntX] = (int)sample;
+                    levelData[cntY, cntX] = sample;
 
                     pix[(int)(y * noiseTex.width + x)] = new Color(sample, sample, sample);
                 }

@@ -402,6 +402,7 @@ public class UI_Scripts : MonoBehaviour
     public void StartSinglePlayer(int difficulty = 0)
     {
         GameManager.timesTeleported = 0;
+        GameManager.instance.gameTimePassed = 0;
         GameManager.gameDifficulty = difficulty;
         DisableAntialiasing();
         // Antialiasing is switched off before scene 1 loads; Start turns it back on when this menu
@@ -614,8 +615,8 @@ public class UI_Scripts : MonoBehaviour
     {
         _infoBarAnimator.SetInteger("state", 1);
         _infoBarAnimator.transform.FindChild("Text").GetComponent<Text>().text = inputText;
-        // Each call queues another hide after 2 s; an earlier pending hide can close a newer
-        // message early.
+        // A hide still pending from an earlier message is dropped, so each message shows for 2 s.
+        CancelInvoke("HideInfoBar");
         Invoke("HideInfoBar", 2f);
     }
 

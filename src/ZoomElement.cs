@@ -18,14 +18,13 @@ public class ZoomElement : MonoBehaviour
             // Shrinks 0.9 scale units per second. Example: from 1.9 to 1 takes about one second.
             // It only ever shrinks.
             _currentValue -= Time.deltaTime * 0.9f;
-            transform.localScale = new Vector3(_currentValue, _currentValue, _currentValue);
 
-            // The scale set this frame may be slightly below _destValue; it is clamped here, but
-            // the scale itself is not updated again.
+            // A step past _destValue is clamped before the scale is set.
             if (_currentValue < _destValue)
             {
                 _currentValue = _destValue;
             }
+            transform.localScale = new Vector3(_currentValue, _currentValue, _currentValue);
         }
     }
 

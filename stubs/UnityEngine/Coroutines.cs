@@ -67,6 +67,13 @@ namespace UnityEngine
             calls.Add(new Call { target = target, method = method, at = Time.now + delay });
         }
 
+        internal static void CancelInvoke(MonoBehaviour target, string method)
+        {
+            foreach (Call c in calls)
+                if (ReferenceEquals(c.target, target) && c.method == method)
+                    c.done = true;
+        }
+
         // After Update: coroutines due this frame, then due Invokes. Ones started now wait for the next frame.
         internal static void Step()
         {

@@ -13,6 +13,12 @@ namespace UnityEngine
             Coroutines.Invoke(this, methodName, time);
         }
 
+        // Drops this behaviour's pending calls of the named method.
+        public void CancelInvoke(string methodName)
+        {
+            Coroutines.CancelInvoke(this, methodName);
+        }
+
         public void StartCoroutine(IEnumerator routine)
         {
             Coroutines.Start(this, routine);

@@ -276,6 +276,24 @@ public class CombatTests : HostTest
         Run("8 Mouse0");
         Assert.Equal(15f, near._hitPoints);
         Assert.True(near._rage);
+
+        // Hits while its path is used up start no more repath loops: one, every 0.2 s or so at this distance.
+        Pathfinding2D pathfinding = near.GetComponent<Pathfinding2D>();
+        List<Vector3> path = pathfinding.path;
+        int repaths = 0;
+        for (int i = 0; i < 60; i++)
+        {
+            if (i % 6 == 0)
+            {
+                pathfinding.path.Clear();
+                near.TakeDamage(0.1f, player);
+            }
+            Run("1");
+            if (!ReferenceEquals(pathfinding.path, path))
+                repaths++;
+            path = pathfinding.path;
+        }
+        Assert.InRange(repaths, 3, 6);
     }
 
     // At Normal monsters dig twice as fast.
@@ -460,6 +478,17 @@ public class CombatTests : HostTest
         {
             Assert.True(Vector3.Distance(step, previous) < 0.75f);
             Assert.True(finder.map[Mathf.RoundToInt(step.x * 2), Mathf.RoundToInt(-step.y * 2)].walkable);
+            previous = step;
+        }
+
+        // Without diagonal moves a path up and to the right takes straight steps only.
+        finder.MoveDiagonal = false;
+        finder.FindPath(from, from + new Vector3(1.5f, 1f, 0f), ref path, 1);
+        Assert.Equal(5, path.Count);
+        previous = from;
+        foreach (Vector3 step in path)
+        {
+            Assert.True(step.x == previous.x || step.y == previous.y);
             previous = step;
         }
     }

@@ -428,6 +428,12 @@ public class LevelTests : HostTest
         Assert.Equal(1, inventory.TotalNbrOfItems);
         Assert.Equal(-2f, Player.position.y);
         Assert.Equal(BlockHandler.BlockType.empty, LevelCreator.GetBlockInThisPosition(Player.position.x, Player.position.y).blockType);
+
+        // The level grows by 4 cells a teleport from its first size.
+        StepOnTeleporter();
+        Run("1 E", "1", "1");
+        Assert.Equal(2, GameManager.timesTeleported);
+        Assert.Equal(136, LevelCreator._level_x_size);
     }
 
     [Fact]
@@ -444,7 +450,8 @@ public class LevelTests : HostTest
 
         Run("180", "show");
         string shown = Take();
-        Assert.Contains("Loaded scene 2", shown);
+        Assert.Equal(2, shown.Split("Loaded scene 2").Length);    // loaded once
+        Assert.True(GameManager.effectsAudioSource.enabled);
         Assert.Contains("/GameOver/Panel/Stats1/Killed by/Value: Crawler", shown);
         Assert.Contains("/GameOver/Panel/Stats1/World/Value: 1 - 1", shown);
         int seconds = (int)GameManager.instance.GetGameOverStats().time;
@@ -513,6 +520,17 @@ public class LevelTests : HostTest
             Assert.Equal(1f, pixels[x].r);
         Assert.Contains(pixels, p => p.r == 0f);
         Assert.Equal(1, noise.levelData[0, 0]);
+
+        // Without drawing, and with rows and columns of different counts, the level data is still made.
+        TestPerlinNoise data = new GameObject("Data").AddComponent<TestPerlinNoise>();
+        data.draw = false;
+        data.pixWidth = 64;
+        data.pixHeight = 32;
+        Run("1");
+        data.CalcNoise();
+        Assert.Equal(32, data.levelData.GetLength(0));
+        Assert.Equal(64, data.levelData.GetLength(1));
+        Assert.Equal(1, data.levelData[0, 63]);
 
         // Empty, sand, rock and pit shades.
         HashSet<float> shades = new HashSet<float>();

@@ -80,7 +80,7 @@ public class LootTests : HostTest
         Run("30 D", "show");
         string shown = Take();
         Assert.Contains("/PopUpCanvas(Clone)/Text: +25 J", shown);
-        Assert.Contains("/PlayerInfoCanvas/Juice/Text: <color=magenta>125.0</color> JUICE", shown);
+        Assert.Contains("/PlayerInfoCanvas/Juice/Text: <color=magenta>124.9</color> JUICE", shown);
         Assert.False(crystal.GetComponent<BoxCollider>().enabled);
 
         // It flies to the counter, goes, and the counter pulses.
@@ -91,7 +91,7 @@ public class LootTests : HostTest
         Assert.True(player._crystalImageTR.parent.localScale.x > 1f);
 
         Run("30", "show");
-        Assert.Contains("/PlayerInfoCanvas/Juice/Text: <color=magenta>124.9</color> JUICE", Take());
+        Assert.Contains("/PlayerInfoCanvas/Juice/Text: <color=magenta>124.7</color> JUICE", Take());
     }
 
     [Fact]
@@ -251,6 +251,13 @@ public class LootTests : HostTest
         Assert.Equal(110f, Stat(InventoryManager.playerStats.health), 3);
         Assert.Equal(66f, player._health, 3);
         Assert.Equal(0.6f, player._healthImage.fillAmount, 3);
+
+        // After a reset the stats start again from the player's own: boots give 3.5 speed, a level 107 health.
+        inventory.ResetInventory();
+        inventory.AddToInventory(items[0]);
+        inventory.LevelUp();
+        Assert.Equal(3.5f, Stat(InventoryManager.playerStats.speed), 3);
+        Assert.Equal(107f, Stat(InventoryManager.playerStats.health), 3);
     }
 
     [Fact]

@@ -75,11 +75,13 @@ public class MenuTests : HostTest
         Assert.Equal(Vector2.zero, panel.offsetMax);
 
         GameManager.timesTeleported = 3;
+        GameManager.instance.gameTimePassed = 50f;
         Take();
         Run("click /UI Scripts/Difficulty/Hard", "1");
         Assert.Contains("Loaded scene 1", Take());
         Assert.Equal(2, GameManager.gameDifficulty);
         Assert.Equal(0, GameManager.timesTeleported);
+        Assert.True(GameManager.instance.gameTimePassed < 1f);
         Assert.Equal(0, QualitySettings.antiAliasing);
     }
 
@@ -111,6 +113,11 @@ public class MenuTests : HostTest
         Assert.False(GameManager.optionsOpen);
         Assert.True(panel["OptionsFromScreen"].enabled);
         AssertOpenTab("Game");
+
+        // Opened before its first frame on a menu loaded later, the panel still slides in.
+        StartGame("Normal", 60);
+        Run("30", "1 P", "1", "click /GameMenu/PausePanel/Main menu", "1", "click /UI Scripts/Options", "1");
+        Assert.True(At("/UI Scripts/OptionsPanel").GetComponent<Animation>()["OptionsToScreen"].enabled);
     }
 
     [Fact]
